@@ -1,0 +1,18 @@
+using System;
+
+namespace SimpleJSON
+{
+	/// <summary>
+	/// Explicit values identify node kinds; keep them fixed for data already encoded.
+	/// </summary>
+	public enum JSONBinaryTag
+	{
+		Array = 1,
+		Class = 2,
+		Value = 3,
+		IntValue = 4,
+		DoubleValue = 5,
+		BoolValue = 6,
+		FloatValue = 7,
+	}
+}
