@@ -1,6 +1,5 @@
 using UnityEngine;
 using Facebook;
-using Facebook.MiniJSON;
 
 /// <summary>
 /// Plain data for one friend; GetFbFriendsIDs skips any entry with a null id.

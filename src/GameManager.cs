@@ -592,12 +592,12 @@ public class GameManager : MonoBehaviour {
 				if(cameraSway){
 					if (GUI.Button (new Rect (Screen.width * 0.08f, Screen.height * 0.52f, Screen.width * 0.40f, Screen.height * 0.05f), "Drunken Sway is On", gs_main_large)) {
 						cameraSway = !cameraSway;
-						PlayerPrefs.SetInt("SwayCmera", (1));
+						PlayerPrefs.SetInt("SwayCmera", (0));
 					}
 				}else{
 					if (GUI.Button (new Rect (Screen.width * 0.08f, Screen.height * 0.52f, Screen.width * 0.40f, Screen.height * 0.05f), "Drunken Sway is Off", gs_main_large)) {
 						cameraSway = !cameraSway;
-						PlayerPrefs.SetInt("SwayCmera", (0));
+						PlayerPrefs.SetInt("SwayCmera", (1));
 					}
 				}
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Facebook;
-using AI;
 using System.Collections.Generic;
 
 public class LANVITORPlayer: MonoBehaviour{

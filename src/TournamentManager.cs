@@ -112,7 +112,7 @@ public class TournamentManager : MonoBehaviour {
 			}
 			GUI.Label(new Rect(Screen.width*0.3f,Screen.height*(0.8f),Screen.width*0.4f,Screen.height*0.1f), "Next", gm.gs_White_Center);
 						
-			if(GUI.Button(new Rect(0.02f*Screen.width,Screen.height*(.88f-gm.GUIShift),Screen.height * 0.1f,Screen.height * 0.1f),"",gm.back_button)){
+			if(GUI.Button(new Rect(0.02f*Screen.width,Screen.height*.88f-gm.GUIShift,Screen.height * 0.1f,Screen.height * 0.1f),"",gm.back_button)){
 				BackToMainMenu();
 			}
 		break;
@@ -181,7 +181,7 @@ public class TournamentManager : MonoBehaviour {
 			}
 			GUI.Label(new Rect(Screen.width*(0.3f),Screen.height*(0.8f),Screen.width*0.4f,Screen.height*0.1f), "Next", gm.gs_White_Center);
 						
-			if(GUI.Button(new Rect(0.02f*Screen.width,Screen.height*(.88f-gm.GUIShift),Screen.height * 0.1f,Screen.height * 0.1f),"",gm.back_button)){
+			if(GUI.Button(new Rect(0.02f*Screen.width,Screen.height*.88f-gm.GUIShift,Screen.height * 0.1f,Screen.height * 0.1f),"",gm.back_button)){
 				BackToMainMenu();
 			}
 		break;
@@ -191,7 +191,7 @@ public class TournamentManager : MonoBehaviour {
 			GUI.DrawTexture( new Rect(Screen.width*(0.07f),0, Screen.width*0.86f, Screen.height/4.5f), gm.textures[1]);
 			GUI.Label(new Rect(0,Screen.height*(0.3f),Screen.width*1.0f,Screen.height*0.05f),
 			"Semifinal Matchup:", gm.gs_main);
-			if(GUI.Button(new Rect((0.02f)*Screen.width,Screen.height*(.88f-gm.GUIShift),Screen.height * 0.1f,Screen.height * 0.1f),"",gm.back_button)){
+			if(GUI.Button(new Rect((0.02f)*Screen.width,Screen.height*.88f-gm.GUIShift,Screen.height * 0.1f,Screen.height * 0.1f),"",gm.back_button)){
 				setState(STATE_SHOWSCORES);
 			}
 			ShowNextGameInfo();
@@ -201,7 +201,7 @@ public class TournamentManager : MonoBehaviour {
 			GUI.DrawTexture( new Rect(Screen.width*(0.07f),0, Screen.width*0.86f, Screen.height/4.5f), gm.textures[1]);
 			GUI.Label(new Rect(0,Screen.height*(0.3f),Screen.width*1.0f,Screen.height*0.05f),
 			"Final Matchup:", gm.gs_main);
-			if(GUI.Button(new Rect((0.02f)*Screen.width,Screen.height*(.88f-gm.GUIShift),Screen.height * 0.1f,Screen.height * 0.1f),"",gm.back_button)){
+			if(GUI.Button(new Rect((0.02f)*Screen.width,Screen.height*.88f-gm.GUIShift,Screen.height * 0.1f,Screen.height * 0.1f),"",gm.back_button)){
 				setState(STATE_SHOWSCORES);
 			}
 			ShowNextGameInfo();
@@ -211,7 +211,7 @@ public class TournamentManager : MonoBehaviour {
 			GUI.DrawTexture( new Rect(Screen.width*(0.07f),0, Screen.width*0.86f, Screen.height/4.5f), gm.textures[1]);
 			GUI.Label(new Rect(0,Screen.height*(0.3f),Screen.width*1.0f,Screen.height*0.05f),
 			"Matchup:", gm.gs_main);
-			if(GUI.Button(new Rect((0.02f)*Screen.width,Screen.height*(.88f-gm.GUIShift),Screen.height * 0.1f,Screen.height * 0.1f),"",gm.back_button)){
+			if(GUI.Button(new Rect((0.02f)*Screen.width,Screen.height*.88f-gm.GUIShift,Screen.height * 0.1f,Screen.height * 0.1f),"",gm.back_button)){
 				setState(STATE_SHOWSCORES);
 			}
 			ShowNextGameInfo();
