@@ -207,7 +207,7 @@ public class LevelManager : MonoBehaviour
 			lanvitorTable.GetComponent<MeshRenderer>().material = gm.TableSkin[gm.currentTable];
 			
 			tourneyGame = gm.tm.GetState() > 0;
-			tourneyFinalsMatch = gm.tm.GetRound() > 6;
+			tourneyFinalsMatch = gm.tm.GetRound() > 7;
 			
 			print(gm.nl.currentState);
 			
@@ -1376,7 +1376,7 @@ public class LevelManager : MonoBehaviour
 				ball1.LookAt(playerpos2);
 				break;
 			case 3:
-				ball1.LookAt(playerpos2);
+				ball1.LookAt(midtable);
 				break;
 			}
 			
@@ -1415,7 +1415,7 @@ public class LevelManager : MonoBehaviour
 				ball2.LookAt(playerpos2);
 				break;
 			case 3:
-				ball2.LookAt(playerpos2);
+				ball2.LookAt(midtable);
 				break;
 			}
 			

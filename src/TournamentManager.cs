@@ -149,26 +149,26 @@ public class TournamentManager : MonoBehaviour {
 					setState(STATE_SHOWEXB);
 				} else if(round <= 7){
 					if(teams[sizeArray[0]] == -1){
-						currentOpponent = 3;
+						currentOpponent = sizeArray[3];
 						setState(STATE_SHOWSEMI);
 					} else if(teams[sizeArray[1]] == -1){
-						currentOpponent = 2;
+						currentOpponent = sizeArray[2];
 						setState(STATE_SHOWSEMI);
 					} else if(teams[sizeArray[2]] == -1){
-						currentOpponent = 1;
+						currentOpponent = sizeArray[1];
 						setState(STATE_SHOWSEMI);
 					} else if(teams[sizeArray[3]] == -1){
-						currentOpponent = 0;
+						currentOpponent = sizeArray[0];
 						setState(STATE_SHOWSEMI);
 					} else {
 						setState(STATE_SHOWGAMEOVER);
 					}
 				} else if(round <= 8){
 					if(teams[sizeArray[0]] == -1){
-						currentOpponent = 1;
+						currentOpponent = sizeArray[1];
 						setState(STATE_SHOWFINAL);
 					} else if(teams[sizeArray[1]] == -1){
-						currentOpponent = 0;
+						currentOpponent = sizeArray[0];
 						setState(STATE_SHOWFINAL);
 					} else {
 						setState(STATE_SHOWGAMEOVER);
