@@ -30,6 +30,7 @@ public static class Program {
 				default: throw new ArgumentException("unknown option " + args[i]);
 			}
 		}
+		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Engine.Reset(prefs);
 		FB.ProfileFile = profile;
 		Engine.AddScene("menu", Scenes.MenuScene);
