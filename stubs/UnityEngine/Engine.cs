@@ -61,7 +61,7 @@ namespace UnityEngine {
 			float dt = Time.fixedDeltaTime * Time.timeScale;
 			Time.deltaTime = dt; Time.time += dt; Time.timeSinceLevelLoad += dt;
 			foreach (MonoBehaviour mb in Behaviours()) {
-				if (!mb.started) { mb.started = true; Call(mb, "Start"); }
+				if (mb.enabled && !mb.started) { mb.started = true; Call(mb, "Start"); }
 			}
 			if (Time.timeScale > 0) {
 				Broadcast("FixedUpdate");
@@ -98,25 +98,28 @@ namespace UnityEngine {
 			building = true;
 			try { build(); } finally { building = false; }
 			foreach (GameObject go in objects.ToArray()) AwakeAll(go);
-			foreach (MonoBehaviour mb in Behaviours()) Call(mb, "OnLevelWasLoaded", sceneNames.IndexOf(name));
+			foreach (MonoBehaviour mb in Behaviours()) {
+				if (mb.enabled) Call(mb, "OnLevelWasLoaded", sceneNames.IndexOf(name));
+			}
 		}
 
 		internal static List<GameObject> Active () {
 			return objects.FindAll(g => !g.destroyed && g.activeInHierarchy);
 		}
 
-		/// <summary>Enabled behaviours of active objects, in creation order.</summary>
+		/// <summary>Behaviours of active objects, in creation order.</summary>
 		static List<MonoBehaviour> Behaviours () {
 			List<MonoBehaviour> list = new List<MonoBehaviour>();
 			foreach (GameObject go in Active()) {
 				foreach (Component c in go.components) {
 					MonoBehaviour mb = c as MonoBehaviour;
-					if (mb != null && mb.enabled && !mb.destroyed) list.Add(mb);
+					if (mb != null && !mb.destroyed) list.Add(mb);
 				}
 			}
 			return list;
 		}
 
+		/// <summary>Sends the message to each behaviour that is enabled when its turn comes.</summary>
 		static void Broadcast (string message) {
 			foreach (MonoBehaviour mb in Behaviours()) {
 				if (mb.enabled && !mb.destroyed && mb.go.activeInHierarchy) Call(mb, message);
