@@ -59,7 +59,6 @@ namespace UnityEngine {
 		public static void DrawTexture (Rect r, Texture image) { Record("DrawTexture", r, Name(image), null); }
 		public static void DrawTexture (Rect r, Texture image, ScaleMode mode) { Record("DrawTexture", r, Name(image), null); }
 
-		public static string TextField (Rect r, string text) { return Field("TextField", r, text, 0, null); }
 		public static string TextField (Rect r, string text, GUIStyle style) { return Field("TextField", r, text, 0, style); }
 		public static string TextField (Rect r, string text, int maxLength, GUIStyle style) { return Field("TextField", r, text, maxLength, style); }
 		public static string TextArea (Rect r, string text) { return Field("TextArea", r, text, 0, null); }

@@ -8,9 +8,7 @@ namespace UnityEngine {
 		public Vector2 (float x, float y) { this.x = x; this.y = y; }
 		public static Vector2 right { get { return new Vector2(1, 0); } }
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
-		public static Vector2 operator + (Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator - (Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-		public static Vector2 operator - (Vector2 a) { return new Vector2(-a.x, -a.y); }
 		public static implicit operator Vector3 (Vector2 v) { return new Vector3(v.x, v.y, 0); }
 		public static implicit operator Vector2 (Vector3 v) { return new Vector2(v.x, v.y); }
 		public override string ToString () { return string.Format("({0:F1}, {1:F1})", x, y); }
@@ -129,7 +127,6 @@ namespace UnityEngine {
 	public static class Random {
 		internal static System.Random rng = new System.Random(1);
 		public static int Range (int min, int max) { return max <= min ? min : rng.Next(min, max); }
-		public static float Range (float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
 	}
 
 	public struct Rect {

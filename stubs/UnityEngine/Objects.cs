@@ -7,7 +7,7 @@ using System.Collections.Generic;
 namespace UnityEngine {
 	public class Object {
 		internal bool destroyed;
-		public virtual string name { get; set; }
+		public string name { get; set; }
 		internal Object Clone () {
 			Object o = (Object)MemberwiseClone();
 			MonoBehaviour mb = o as MonoBehaviour;
@@ -50,7 +50,7 @@ namespace UnityEngine {
 		public string tag = "Untagged";
 		internal bool activeSelf = true, keepOnLoad;
 		internal List<Component> components = new List<Component>();
-		public Transform transform;
+		public Transform transform { get; private set; }
 
 		public GameObject (string name) {
 			this.name = name;
@@ -103,8 +103,6 @@ namespace UnityEngine {
 		internal GameObject go;
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
-		public override string name { get { return go.name; } set { go.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public T GetComponent<T> () where T : Component { return go.GetComponent<T>(); }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }

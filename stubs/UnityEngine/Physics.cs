@@ -12,7 +12,6 @@ namespace UnityEngine {
 
 	public class Rigidbody : Component {
 		public float mass = 1f, drag = 0f, angularDrag = 0.05f;
-		public bool useGravity = true;
 		public Vector3 velocity;
 		bool kinematic;
 		internal Vector3 pending;
@@ -24,14 +23,13 @@ namespace UnityEngine {
 			set { kinematic = value; if (value) velocity = Vector3.zero; }
 		}
 		/// <summary>Forces add up until the next physics step, which applies them for one fixed step.</summary>
-		public void AddForce (Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce (Vector3 force, ForceMode mode) {
 			if (mode == ForceMode.Force) pending += force * (Time.fixedDeltaTime / mass);
 			else if (mode == ForceMode.Acceleration) pending += force * Time.fixedDeltaTime;
 			else if (mode == ForceMode.Impulse) pending += force / mass;
 			else pending += force;
 		}
-		public void AddRelativeForce (Vector3 force) { AddForce(transform.rotation * force); }
+		public void AddRelativeForce (Vector3 force) { AddForce(transform.rotation * force, ForceMode.Force); }
 	}
 
 	public class Collider : Component {
@@ -54,7 +52,7 @@ namespace UnityEngine {
 	}
 
 	public static class Physics {
-		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+		static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
 		/// <summary>Share of its speed a body keeps when a solid top sends it back up.</summary>
 		const float Bounciness = 0.8f;
 		const float SubStep = 0.02f;
@@ -74,8 +72,7 @@ namespace UnityEngine {
 					Touch(rb, colliders);
 					continue;
 				}
-				if (rb.useGravity) change += gravity * dt;
-				rb.velocity = (rb.velocity + change) * Mathf.Clamp01(1f - rb.drag * dt);
+				rb.velocity = (rb.velocity + change + gravity * dt) * Mathf.Clamp01(1f - rb.drag * dt);
 				Collider own = go.GetComponent<Collider>();
 				float radius = own ? own.size.y / 2 : 0f;
 				int n = Math.Min(50, Math.Max(1, (int)Math.Ceiling(rb.velocity.magnitude * dt / SubStep)));

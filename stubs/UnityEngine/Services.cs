@@ -122,7 +122,6 @@ namespace UnityEngine {
 				fault = e.Message;
 			}
 		}
-		public bool isDone { get { return done || request.IsCompleted; } }
 		public string text { get { Finish(); return body ?? string.Empty; } }
 		public string error { get { Finish(); return fault; } }
 		/// <summary>A blank placeholder named after the address.</summary>
