@@ -6,7 +6,7 @@ using System.Globalization;
 using UnityEngine;
 
 public static class Program {
-	public static string server = "http://127.0.0.1:8470/bpagame.php";
+	public static string server;
 	public static bool debugMode;
 
 	public static void Main (string[] args) {

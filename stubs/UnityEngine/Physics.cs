@@ -53,7 +53,7 @@ namespace UnityEngine {
 
 	public static class Physics {
 		static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
-		/// <summary>Share of its speed a body keeps when a solid top sends it back up.</summary>
+		/// <summary>Share of its speed a body keeps when a solid sends it back.</summary>
 		const float Bounciness = 0.8f;
 		const float SubStep = 0.02f;
 
