@@ -586,7 +586,7 @@ public class LevelManager : MonoBehaviour
 	/// </summary>
 	public void NextStateAfterShowScore()
 	{
-		if(lastState == STATE_PLAYER1B2 || lastState == STATE_PLAYER1B2_R || lastState == STATE_PLAYER1B3)
+		if(lastState == STATE_PLAYER1B2 || (asyncGame && lastState == STATE_PLAYER1B2_R) || lastState == STATE_PLAYER1B3)
 		{
 			// In a turn-based game, the local player's turn ends with an upload instead of passing
 			// the balls to the other side, unless an extra shot was earned.
@@ -2000,10 +2000,14 @@ public class LevelManager : MonoBehaviour
 		
 		GameObject tCupmade1 = null, tCupmade2 = null;
 		
+		// The cups report in their own order, not per ball: count the balls that bounced and went in.
+		BallScript bs1 = ball1.GetComponent<BallScript>(), bs2 = ball2.GetComponent<BallScript>();
+		int bouncedIn = (bs1.bounce && bs1.cupMade ? 1 : 0) + (bs2.bounce && bs2.cupMade ? 1 : 0);
+		
 		if(cupmade1 != null)
 		{
 			//manage bounce shot making two cups worth two points
-			if(ball1.GetComponent<BallScript>().bounce && !localMP)
+			if(bouncedIn > 0 && !localMP)
 			{
 				if(currentState == STATE_PLAYER1B2 || currentState == STATE_PLAYER1B2_R)
 				{
@@ -2032,7 +2036,7 @@ public class LevelManager : MonoBehaviour
 		if(cupmade2 != null)
 		{
 			//manage bounce shot making two cups worth two points
-			if(ball2.GetComponent<BallScript>().bounce && !localMP)
+			if(bouncedIn > 1 && !localMP)
 			{
 				if(currentState == STATE_PLAYER1B2 || currentState == STATE_PLAYER1B2_R)
 				{

@@ -8,7 +8,7 @@ public class MatchTests {
 	const string NoServer = "http://127.0.0.1:9/bpagame.php";
 	// Arc shots pressed in the centre square and released straight below it (README).
 	const string FrontCup = "drag 400 300 400 440", ThirdRowCup = "drag 400 300 400 485", Miss = "drag 400 300 400 320";
-	const int P1B1 = 3, P1B2 = 4, P1B3 = 5, P2B1 = 6, P2B2 = 7, ShowScore = 2, EndGame = 15;
+	const int P1B1 = 3, P1B2 = 4, P1B3 = 5, P2B1 = 6, P2B2 = 7, P2B1R = 13, P2B2R = 14, ShowScore = 2, EndGame = 15;
 
 	static Run Match (string mode = "Single Player", string rules = "LANVITOR", params string[] args) {
 		Run r = new Run(args.Concat(new[] { "--server", NoServer }).ToArray());
@@ -86,7 +86,7 @@ public class MatchTests {
 	}
 
 	[Fact]
-	public void BothBallsMade_GiveTheBallsBack_TwoInOneCupAndABounceScoreExtraCups () {
+	public void BothBallsMade_GiveTheBallsBack_TwoInOneCupScoresExtraCups_OnlyABallThatBouncedInEarnsOne () {
 		using (Run r = Match()) {
 			LevelManager lm = r.Level;
 			GameObject[] cups = Cups("Cup2");
@@ -107,14 +107,18 @@ public class MatchTests {
 			r.Do("wait 0.02");
 			Assert.Equal(5, lm.Team1CupsMade);
 			Assert.Equal(5, Cups("Cup2").Length);
-
-			lm.setState(P1B2);
-			lm.ball1.GetComponent<BallScript>().bounce = true;
-			lm.CupMade(Cups("Cup2")[0]);
-			lm.setState(ShowScore);
-			r.Do("wait 0.02");
-			Assert.Equal(7, lm.Team1CupsMade);
-			Assert.Equal(3, Cups("Cup2").Length);
+		}
+		using (Run r = Match()) {
+			r.Do(Miss, "wait 4.5", FrontCup, "wait 4.5");
+			Assert.True(r.Shows("Cups Made: 1"));
+			Assert.Equal(9, Cups("Cup2").Length);
+		}
+		using (Run r = Match()) {
+			r.Do("drag 400 300 400 560", "wait 4.5");
+			r.Clicks("Shot Type: Arc", "Shot Type: Dart");
+			r.Do("drag 400 300 480 560", "wait 4.5");
+			Assert.True(r.Shows("Cups Made: 2"));
+			Assert.Equal(8, Cups("Cup2").Length);
 		}
 	}
 
@@ -140,47 +144,40 @@ public class MatchTests {
 		}
 	}
 
-	/// <summary>Player one makes the tenth cup: player two shoots in rebuttal.</summary>
-	static void TenthCup (Run r) {
-		LevelManager lm = r.Level;
-		Destroy(r, "Cup2", 9);
-		lm.Team1CupsMade = lm.Team1CupsMadeLast = 9;
-		lm.setState(P1B2);
-		lm.CupMade(Cups("Cup2")[0]);
-		lm.setState(ShowScore);
-		Assert.True(lm.inRebuttal);
-		lm.NextStateAfterShowScore();
-		Assert.Equal(P2B1, lm.currentState);
-		r.Do("wait 0.02");
+	/// <summary>Local players, player one on nine cups makes the tenth: player two shoots his rebuttal.</summary>
+	static Run TenthCup () {
+		Run r = Match("Multi Player");
+		foreach (GameObject c in Cups("Cup2").Skip(1)) UnityEngine.Object.Destroy(c);
+		r.Level.Team1CupsMade = r.Level.Team1CupsMadeLast = 9;
+		r.Do(FrontCup, "wait 4.5", Miss, "wait 4.5", "wait 4.5");
+		Assert.True(r.Level.inRebuttal);
+		Assert.Equal(P2B1R, r.Level.currentState);
 		Assert.True(r.Shows("IN REBUTTAL"));
-		lm.setState(P2B2);
+		return r;
 	}
 
 	[Fact]
-	public void Rebuttal_MadeLeadsToOvertime_MissedEndsTheGame_AndATapGoesBackToTheMenu () {
-		using (Run r = Match()) {
-			LevelManager lm = r.Level;
-			TenthCup(r);
-			Destroy(r, "Cup", 9);
-			lm.Team2CupsMade = lm.Team2CupsMadeLast = 9;
-			lm.CupMade(Cups("Cup")[0]);
-			lm.setState(ShowScore);
-			lm.NextStateAfterShowScore();
-			r.Do("wait 0.02");
-			Assert.True(r.Shows("1 OT"));
-			Assert.False(lm.inRebuttal);
-			Assert.Equal("1.65/0.00 1.79/-0.08 1.79/0.08", Layout("Cup2"));
-			Assert.Equal(3, Cups("Cup").Length);
-		}
-		using (Run r = Match()) {
-			TenthCup(r);
-			r.Level.setState(ShowScore);
+	public void Rebuttal_AMadeCupKeepsTheShooterGoing_AMissEndsTheGame_MadeLeadsToOvertime_AndATapGoesBackToTheMenu () {
+		using (Run r = TenthCup()) {
+			r.Do(FrontCup, "wait 4.5", Miss, "wait 4.5", "wait 4.5");
+			Assert.Equal(P2B2R, r.Level.currentState);
+			Assert.Equal(9, Cups("Cup").Length);
+			r.Do(Miss, "wait 4.5", "wait 0.1");
 			Assert.Equal(EndGame, r.Level.currentState);
-			r.Do("wait 0.1");
 			Assert.True(r.Shows("GAME OVER"));
 			r.Do("click 400 300");
 			Assert.Equal("menu", Application.loadedLevelName);
 			Assert.True(r.Shows("Quickplay"));
+		}
+		using (Run r = TenthCup()) {
+			LevelManager lm = r.Level;
+			foreach (GameObject c in Cups("Cup").Skip(1)) UnityEngine.Object.Destroy(c);
+			lm.Team2CupsMade = lm.Team2CupsMadeLast = 9;
+			r.Do(FrontCup, "wait 4.5", Miss, "wait 4.5", "wait 4.5");
+			Assert.True(r.Shows("1 OT"));
+			Assert.False(lm.inRebuttal);
+			Assert.Equal("-1.65/0.00 -1.79/-0.08 -1.79/0.08", Layout("Cup"));
+			Assert.Equal(3, Cups("Cup2").Length);
 		}
 	}
 
