@@ -60,6 +60,10 @@ public class NetworkLobby : MonoBehaviour {
 			for (int i = 0; i * 7 + 6 < games.Length && i < FRIENDS_SHOWN; i++) {
 				string other = (games [i * 7 + 1] == gm.GetFBID ()) ? games [i * 7 + 2] : games [i * 7 + 1];
 				if (GUI.Button (new Rect (Screen.width * 0.55f, Screen.height * (0.3f + 0.07f * i), Screen.width * 0.4f, Screen.height * 0.05f), FriendName (other), gm.gs_main_large)) {
+					gm.playVsAI = false;
+					gm.playOnline = true;
+					gm.playLocalMP = false;
+					gm.teamsOfOne = true;
 					StartCoroutine (downloadGame (games [i * 7]));
 				}
 			}
@@ -144,5 +148,6 @@ public class NetworkLobby : MonoBehaviour {
 	private IEnumerator Ended (WWW w) {
 		yield return w;
 		gm.SetDebugTxt ("End Game " + (w.error ?? w.text));
+		StartCoroutine (GetGames ());
 	}
 }

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The game server stand-in, and the jobs that use it: schedule, messages, online play.</summary>
+/// <summary>The jobs that use the game server stand-in: schedule, messages, online play.</summary>
 public class OnlineTests {
 	static readonly string Ann = Path.Combine(Run.Data, "ann.json"), Ben = Path.Combine(Run.Data, "ben.json");
 	const string FrontCup = "drag 400 300 400 440", Miss = "drag 400 300 400 320";
@@ -15,28 +15,6 @@ public class OnlineTests {
 		return r;
 	}
 	static int Cups (string tag) { return GameObject.FindGameObjectsWithTag(tag).Length; }
-
-	[Fact]
-	public void Server_AnswersEachMethod_AndAnUnknownGameIsNotFound () {
-		using (Server s = new Server()) {
-			Assert.StartsWith("The Tap Room\t12 Harbour Street\t555 0101\t", s.Post("method", "get_locations"));
-			Assert.Equal("Cup Crushers\t42\tPing Kings\t37\tRack Attack\t30", s.Post("method", "get_standings"));
-			string[] m = s.Post("method", "get_msgs", "fbid", "1002", "dt", "2026-11-30 00:00:00").Split('\t');
-			Assert.Equal(new[] { "League night", "1", "Welcome", "0" }, new[] { m[0], m[7], m[8], m[15] });
-
-			Assert.Equal("1", s.Post("method", "upload_game", "gameid", "-1", "fbid", "1001", "name", "Ann", "opponent", "1002", "bar", "2", "sway", "1",
-				"cups", "12345", "ruleset", "1", "rebuttal", "0", "ot", "0", "ended", "0", "pl1last", "5", "pl2last", "0"));
-			string game = "1\t1001\t1002\t12345\t0123456789\t2\t1,0,0,2,1,5,0";
-			Assert.Equal(game, s.Post("method", "get_game", "gameid", "1"));
-			Assert.Equal(game, s.Post("method", "get_games", "fbid", "1002"));
-			Assert.Equal(string.Empty, s.Post("method", "get_games", "fbid", "1001"));
-			Assert.StartsWith("Your turn against Ann\tAnn has played.", s.Post("method", "get_msgs", "fbid", "1002", "dt", string.Empty));
-			Assert.Equal("ok", s.Post("method", "end_game", "gameid", "1", "fbid", "1002"));
-			Assert.Equal(string.Empty, s.Post("method", "get_games", "fbid", "1002"));
-			Assert.Null(s.Post("method", "get_game", "gameid", "7"));
-			Assert.Null(s.Post("method", "upload_game", "gameid", "7"));
-		}
-	}
 
 	[Fact]
 	public void Schedule_ListsEachDaysLocations_AndItsButtonsOpenTheirAddresses () {
@@ -101,7 +79,7 @@ public class OnlineTests {
 	}
 
 	[Fact]
-	public void OnlinePlay_AChallengesB_TheTurnsGoBackAndForth_AndQuittingForfeits () {
+	public void OnlinePlay_AChallengesB_TheTurnsGoBackAndForth_AndQuittingAGamePickedFromTheLobbyForfeitsItForGood () {
 		using (Server s = new Server()) {
 			using (Run a = SignedIn(s, Ann)) {
 				a.Clicks("Quickplay", "Multi Player", "Play Online", "Ben Baker");
@@ -119,14 +97,22 @@ public class OnlineTests {
 			}
 			using (Run a = SignedIn(s, Ann)) {
 				Assert.True(a.Shows("texture16"));
-				a.Clicks("Quickplay", "Multi Player", "Play Online", "Ben");
+				a.Clicks("Quickplay", "Multi Player", "Play Online", "Ben Baker");
+				a.Do("click 400 300", "wait 0.3", Miss, "wait 4.5", Miss, "wait 4.5", "wait 4.5");
+				a.Click("Ben");
 				a.Do("wait 0.02");
 				Assert.Equal(9, Cups("Cup"));
 				Assert.Equal(9, Cups("Cup2"));
 				a.Clicks("MENU", "QUIT");
+				Assert.Null(s.Post("method", "get_game", "gameid", "1"));
+				a.Clicks("Quickplay", "Multi Player", "Play Online");
+				Assert.True(a.Shows("Challenge a friend") && !a.Shows("Ben"));
+				a.Clicks("Messages", "Your turn against Ben", "Touch To Play now!");
+				Assert.Contains("Download Game ERROR", a.Output);
+				Assert.True(a.Shows("Challenge a friend") && !a.Shows("Ben"));
 			}
 			Assert.Equal(string.Empty, s.Post("method", "get_games", "fbid", "1001"));
-			Assert.Equal(string.Empty, s.Post("method", "get_games", "fbid", "1002"));
+			Assert.StartsWith("2\t1001\t1002\t", s.Post("method", "get_games", "fbid", "1002"));
 		}
 	}
 

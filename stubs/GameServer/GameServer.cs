@@ -70,7 +70,7 @@ public class GameServer {
 	}
 	static string Join (IEnumerable<string[]> records) { return string.Join("\t", records.Select(r => string.Join("\t", r))); }
 
-	/// <summary>The answer to one form post; null for an unknown game.</summary>
+	/// <summary>The answer to one form post; null for an unknown or ended game.</summary>
 	public string Answer (Dictionary<string, string> f) {
 		string v;
 		Func<string, string> get = k => f.TryGetValue(k, out v) ? v : string.Empty;
@@ -88,7 +88,7 @@ public class GameServer {
 			case "get_games":
 				return Join(games.Values.Where(x => !x.ended && x.move == get("fbid")).Select(x => new[] { x.Fields() }));
 			case "get_game":
-				return games.TryGetValue(id, out g) ? g.Fields() : null;
+				return games.TryGetValue(id, out g) && !g.ended ? g.Fields() : null;
 			case "end_game":
 				if (!games.TryGetValue(id, out g)) return null;
 				g.ended = true;
@@ -98,7 +98,7 @@ public class GameServer {
 					g = new Game { id = games.Count + 1, pl1 = get("fbid"), pl2 = get("opponent"), t2cups = "0123456789", turn = 1 };
 					g.options = "0,0,0," + get("bar") + "," + get("sway");
 					games[g.id] = g;
-				} else if (!games.TryGetValue(id, out g)) {
+				} else if (!games.TryGetValue(id, out g) || g.ended) {
 					return null;
 				}
 				string[] keep = g.options.Split(',');
