@@ -8,7 +8,7 @@ public class MatchTests {
 	const string NoServer = "http://127.0.0.1:9/bpagame.php";
 	// Arc shots pressed in the centre square and released straight below it (README).
 	const string FrontCup = "drag 400 300 400 440", ThirdRowCup = "drag 400 300 400 485", Miss = "drag 400 300 400 320";
-	const int P1B1 = 3, P1B2 = 4, P1B3 = 5, P2B1 = 6, P2B2 = 7, P2B1R = 13, P2B2R = 14, ShowScore = 2, EndGame = 15;
+	const int P1B1 = 3, P1B2 = 4, P1B3 = 5, P2B1 = 6, P2B1R = 13, P2B2R = 14, ShowScore = 2, EndGame = 15;
 
 	static Run Match (string mode = "Single Player", string rules = "LANVITOR", params string[] args) {
 		Run r = new Run(args.Concat(new[] { "--server", NoServer }).ToArray());
