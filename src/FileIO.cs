@@ -45,6 +45,12 @@ public class FileIO : MonoBehaviour {
 		} catch (UnauthorizedAccessException) {
 		  Debug.Log("UnauthorizedAccessException");
 		  return;
+		} catch (ArgumentException) {
+		  Debug.Log("ArgumentException");
+		  return;
+		} catch (IOException) {
+		  Debug.Log("IOException");
+		  return;
 		}
 		
 		// lastPath keeps the directory being left, so "..", compared against it in OpenFile, knows
@@ -57,9 +63,9 @@ public class FileIO : MonoBehaviour {
 		fileEntries.Clear();
 		
 		for (int i = 0; i < entries.Length; i++) {
-			// Anything without a dot is treated as a directory, so a folder whose name has a dot
-			// is hidden.
-			if(!entries[i].Contains(".") || entries[i].EndsWith(".map")) {
+			// Anything whose name has no dot is treated as a directory, so a folder whose name has
+			// a dot is hidden.
+			if(!Path.GetFileName(entries[i]).Contains(".") || entries[i].EndsWith(".map")) {
 				fileEntries.Add(entries[i]);
 			}
 		}
@@ -141,7 +147,7 @@ public class FileIO : MonoBehaviour {
 				}
 			}
 			ProcessDir(lastPath);
-		} else if(!path.Contains(".")) {
+		} else if(!Path.GetFileName(path).Contains(".")) {
 			ProcessDir(path);
 		}
 	}

@@ -18,13 +18,16 @@ public class LibraryTests {
 
 	[Fact]
 	public void MapBrowser_FifteenAtATime_ScrollsOpensAFolderGoesBackUp_AndAPickedMapShowsInTheLobby () {
-		string dir = Path.Combine(Path.GetTempPath(), "maps" + Guid.NewGuid().ToString("N"));
+		// A dot in the folder's own path hides none of its folders.
+		string dir = Path.Combine(Path.GetTempPath(), "maps." + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(Path.Combine(dir, "arena"));
 		File.WriteAllText(Path.Combine(dir, "arena", "pit.map"), string.Empty);
 		File.WriteAllText(Path.Combine(dir, "notes.txt"), string.Empty);
 		for (int i = 0; i < 16; i++) File.WriteAllText(Path.Combine(dir, "level" + i.ToString("00") + ".map"), string.Empty);
 		using (Run r = new Run("--scene", "lobby", "--server", NoServer)) {
-			Assert.Contains("[error] ArgumentException", r.Output);
+			// No saved folder, or one since deleted: nothing to list, and nothing thrown.
+			Assert.DoesNotContain("[error]", r.Output);
+			((FileIO)UnityEngine.Object.FindObjectOfType(typeof(FileIO))).ProcessDir(Path.Combine(dir, "gone"));
 			r.Click("Pick Map");
 			Assert.DoesNotContain(Engine.Drawn, d => d.text.StartsWith("Current Directory"));
 
