@@ -2009,7 +2009,7 @@ public class LevelManager : MonoBehaviour
 			//manage bounce shot making two cups worth two points
 			if(bouncedIn > 0 && !localMP)
 			{
-				if(currentState == STATE_PLAYER1B2 || currentState == STATE_PLAYER1B2_R)
+				if(IsPlayer1Shot())
 				{
 					tCupmade1 = GetFrontMostCup(1,cupmade1,cupmade2,null,null);
 					Team1CupsMade++;
@@ -2038,7 +2038,7 @@ public class LevelManager : MonoBehaviour
 			//manage bounce shot making two cups worth two points
 			if(bouncedIn > 1 && !localMP)
 			{
-				if(currentState == STATE_PLAYER1B2 || currentState == STATE_PLAYER1B2_R)
+				if(IsPlayer1Shot())
 				{
 					tCupmade2 = GetFrontMostCup(1,cupmade1,cupmade2,tCupmade1,null);
 					Team1CupsMade++;
@@ -2064,7 +2064,7 @@ public class LevelManager : MonoBehaviour
 		{
 			GameObject tCupmade3 = null, tCupmade4 = null;
 			
-			if(currentState == STATE_PLAYER1B2 || currentState == STATE_PLAYER1B2_R)
+			if(IsPlayer1Shot())
 			{
 				tCupmade3 = GetFrontMostCup(1,cupmade1,null,tCupmade1,tCupmade2);
 				tCupmade4 = GetFrontMostCup(1,cupmade1,tCupmade3,tCupmade1,tCupmade2);

@@ -120,6 +120,16 @@ public class MatchTests {
 			Assert.True(r.Shows("Cups Made: 2"));
 			Assert.Equal(8, Cups("Cup2").Length);
 		}
+		using (Run r = Match("Single Player", "WSOBP")) {
+			r.Level.setState(P1B1);
+			r.Level.ResetBallPos(1, 1);
+			r.Clicks("Shot Type: Arc", "Shot Type: Dart");
+			r.Do("wait 0.4", "drag 400 300 480 560", "wait 4.5");
+			Assert.Equal(P1B2, r.Level.currentState);
+			Assert.Equal(2, r.Level.Team1CupsMade);
+			Assert.Equal(8, Cups("Cup2").Length);
+			Assert.Equal(10, Cups("Cup").Length);
+		}
 	}
 
 	[Fact]
