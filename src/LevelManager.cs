@@ -1703,8 +1703,8 @@ public class LevelManager : MonoBehaviour
 	/// <summary>
 	/// Moves the remaining cups of one side into a smaller formation: 1 cup back centre; 2-3 cups
 	/// as a back pair plus one in front; 4-6 cups as a 3-2-1 triangle. Player 1 re-racks "Cup2" at
-	/// +x and player 2 re-racks "Cup" at -x. Cups made this turn are skipped by overwriting their
-	/// slot with the last entry.
+	/// +x and player 2 re-racks "Cup" at -x. Cups made this turn are skipped by moving the last entry
+	/// into their slot and dropping the last slot.
 	/// </summary>
 	public void ReRack(int player)
 	{
@@ -1723,6 +1723,8 @@ public class LevelManager : MonoBehaviour
 				if(cups[i] == cupmade1 || cups[i] == cupmade2)
 				{
 					cups[i] = cups[cups.Length-1];
+					Array.Resize(ref cups, cups.Length-1);
+					i--;
 				}
 			}
 			
@@ -1769,6 +1771,8 @@ public class LevelManager : MonoBehaviour
 				if(cups[i] == cupmade1 || cups[i] == cupmade2)
 				{
 					cups[i] = cups[cups.Length-1];
+					Array.Resize(ref cups, cups.Length-1);
+					i--;
 				}
 			}
 			

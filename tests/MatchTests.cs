@@ -152,6 +152,16 @@ public class MatchTests {
 			lm.setState(P1B1);
 			Assert.Equal("1.79/0.00", Layout("Cup2"));
 		}
+		using (Run r = Match("Single Player", "WSOBP")) {
+			LevelManager lm = r.Level;
+			Destroy(r, "Cup2", 6);
+			lm.Team1CupsMade = lm.Team1CupsMadeLast = 6;
+			lm.setState(P1B1);
+			lm.CupMade(Cups("Cup2")[0]);
+			lm.setState(P1B2);
+			r.Do("wait 0.02");
+			Assert.Equal("1.65/0.00 1.79/-0.08 1.79/0.08", Layout("Cup2"));
+		}
 	}
 
 	/// <summary>Local players, player one on nine cups makes the tenth: player two shoots his rebuttal.</summary>
