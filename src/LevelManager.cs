@@ -505,8 +505,8 @@ public class LevelManager : MonoBehaviour
 
 	/// <summary>
 	/// Encodes each remaining "Cup2" cup as one slot digit, the same digits SpawnCupSet reads back.
-	/// Digits come from the z coordinate as text, with x used to tell rows apart. E.g. z -0.08 with
-	/// x 1.79 is '8', otherwise '2'. A z whose text matches no case is logged and encoded as '0'.
+	/// Digits come from the z coordinate in hundredths, with x used to tell rows apart. E.g. z -0.08
+	/// with x 1.79 is '8', otherwise '2'. A z that matches no case is logged and encoded as '0'.
 	/// </summary>
 	void uploadMyGame()
 	{
@@ -516,33 +516,33 @@ public class LevelManager : MonoBehaviour
 		
 		foreach(GameObject g in gs )
 		{
-			switch(g.transform.position.z + "")
+			switch(Mathf.RoundToInt(g.transform.position.z * 100f))
 			{
-			case "-0.24":
+			case -24:
 				myCups += "9";
 				break;
-			case "0.24":
+			case 24:
 				myCups += "6";
 				break;
-			case "-0.16":
+			case -16:
 				myCups += "5";
 				break;
-			case "0.16":
+			case 16:
 				myCups += "3";
 				break;
-			case "-0.08":
-				if(g.transform.position.x == 1.79f)
+			case -8:
+				if(g.transform.position.x >= (1.79f-0.01f))
 					myCups += "8";
 				else
 					myCups += "2";
 				break;
-			case "0.08":
-				if(g.transform.position.x == 1.79f)
+			case 8:
+				if(g.transform.position.x >= (1.79f-0.01f))
 					myCups += "7";
 				else
 					myCups += "1";
 				break;
-			case "0":
+			case 0:
 				// Covers both racks: x 1.65 (10-cup layout) or 1.79 (6-cup layout) gives '4', and
 				// the front cup gives '0'.
 				if(g.transform.position.x >= (1.65f-0.01f))

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -129,7 +130,10 @@ public class OnlineTests {
 				lm.Team1CupsMadeLast = 4;
 				lm.Team2CupsMadeLast = 3;
 				lm.lastState = 4;
+				// A device whose numbers have a decimal comma uploads the same rack.
+				CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 				lm.NextStateAfterShowScore();
+				CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 				a.Do("wait 0.1");
 			}
 			using (Run b = SignedIn(s, Ben)) {

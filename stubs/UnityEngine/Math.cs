@@ -116,6 +116,7 @@ namespace UnityEngine {
 		public static float Sqrt (float f) { return (float)Math.Sqrt(f); }
 		public static float Pow (float f, float p) { return (float)Math.Pow(f, p); }
 		public static float Floor (float f) { return (float)Math.Floor(f); }
+		public static int RoundToInt (float f) { return (int)Math.Round(f); }
 		public static float Sin (float f) { return (float)Math.Sin(f); }
 		public static int Max (int a, int b) { return Math.Max(a, b); }
 		public static float Clamp (float v, float min, float max) { return v < min ? min : (v > max ? max : v); }
