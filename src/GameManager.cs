@@ -801,7 +801,7 @@ public class GameManager : MonoBehaviour {
 				for (; i < 6; i++) {
 					
 				
-					if (i < msg_imgs.Length) {
+					if (messageScroller + i < msg_imgs.Length) {
 						if ((messageScroller + i) % 2 == 0) {
 							GUI.DrawTexture (new Rect (0f, Screen.height * 0.3f + Screen.height * 0.08f * i, (float)Screen.width, Screen.height * 0.08f), textures [13],ScaleMode.StretchToFill);
 						}
