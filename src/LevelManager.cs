@@ -262,7 +262,7 @@ public class LevelManager : MonoBehaviour
 		}
 		else
 		{
-			gm.SetDebugTxt("ERRRORRR -NO GM");
+			print("ERRRORRR -NO GM");
 			Application.Quit();
 		}
 		
@@ -791,7 +791,7 @@ public class LevelManager : MonoBehaviour
 		
 		
 		
-		if(currentState >= STATE_PLAYER1B0_R || inRebuttal)
+		if((currentState >= STATE_PLAYER1B0_R && currentState != STATE_ENDGAME) || inRebuttal)
 		{
 			GUI.DrawTexture(new Rect(Screen.width*0.5f,Screen.height*0.95f,Screen.width*0.25f,Screen.height*0.05f),gm.textures[STATE_ENDGAME]);
 			GUI.Label(new Rect(Screen.width*0.5f,Screen.height*0.95f,Screen.width*0.25f,Screen.height*0.05f),"IN REBUTTAL",gm.gs_main);
