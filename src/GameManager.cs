@@ -866,6 +866,10 @@ public class GameManager : MonoBehaviour {
 				break;
 				
 			case MENUPHASE_MESSAGE:
+				if (currentMessage >= msg_imgs.Length) {
+					menuPhase = MENUPHASE_MESSAGES;
+					break;
+				}
 				GUI.Label (new Rect (Screen.width * 0.05f, Screen.height * 0.23f, Screen.width * 0.6f, Screen.width * 0.08f), msgs [currentMessage * 8], gs_leftalign_wordwrap);
 				GUI.DrawTexture (new Rect (Screen.width * 0.03f, Screen.height * 0.48f, Screen.width * 0.94f, Screen.height * 0.24f), textures [15]);
 				GUI.Label (new Rect (Screen.width * 0.05f, Screen.height * 0.5f, Screen.width * 0.9f, Screen.height * 0.2f), msgs [currentMessage * 8 + 1], gs_leftalign_wordwrap);

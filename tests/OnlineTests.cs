@@ -62,12 +62,11 @@ public class OnlineTests {
 				r.Start("--server", s.Url);
 				r.Click("texture10");
 				Assert.True(r.Shows("texture3"));
-				// Scrolled down, the list shrinks on a refresh.
-				r.Clicks("texture3", "texture22");
+				// Scrolled down with the lowest message open, the list shrinks on the next refresh.
+				r.Clicks("texture3", "texture22", "Title 2");
 				string file = Path.Combine(s.Dir, "messages.txt");
 				File.WriteAllLines(file, File.ReadLines(file).Take(3).ToArray());
-				r.Click("Refresh");
-				r.Do("wait 0.1");
+				r.Do("wait 15");
 				Assert.True(r.Shows("Title 1") && !r.Shows("Title 2"));
 				Assert.DoesNotContain("IndexOutOfRange", r.Output);
 			}
