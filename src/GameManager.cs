@@ -305,7 +305,7 @@ public class GameManager : MonoBehaviour {
 				break;
 
 			case MENUPHASE_CHECKIN:
-				GUI.DrawTexture (new Rect (Screen.width * 0.2f, Screen.height * 0.29f, Screen.width * 0.6f, Screen.height * 0.24f), textures [MENUPHASE_CHECKIN]);
+				GUI.DrawTexture (new Rect (Screen.width * 0.2f, Screen.height * 0.29f, Screen.width * 0.6f, Screen.height * 0.24f), textures [18]);
 				GUI.Label (new Rect (Screen.width * 0.205f, Screen.height * 0.24f, Screen.width * 0.4f, Screen.height * 0.05f), "Select Venue", gs_leftalign);
 				
 				if (GUI.Button (new Rect (Screen.width * 0.2f, Screen.height * 0.37f, Screen.width * 0.08f, Screen.width * 0.08f), string.Empty, L_arrow_button)) {
@@ -644,7 +644,7 @@ public class GameManager : MonoBehaviour {
 			case MENUPHASE_SCHEDULE_TH:
 			case MENUPHASE_SCHEDULE_F:
 			case MENUPHASE_SCHEDULE_SA:
-				GUI.DrawTexture (new Rect (Screen.width * 0.15f, Screen.height * 0.29f, Screen.width * 0.71f, Screen.height * 0.63f), textures [MENUPHASE_CHECKIN]);
+				GUI.DrawTexture (new Rect (Screen.width * 0.15f, Screen.height * 0.29f, Screen.width * 0.71f, Screen.height * 0.63f), textures [18]);
 				GUI.Label (new Rect (Screen.width * 0.15f, Screen.height * 0.24f, Screen.width * 0.4f, Screen.height * 0.05f), "Select Day", gs_leftalign);
 				
 				if (GUI.Button (new Rect (Screen.width * 0.075f, Screen.height * 0.37f, Screen.width * 0.08f, Screen.width * 0.08f), string.Empty, L_arrow_button)) {
@@ -667,7 +667,7 @@ public class GameManager : MonoBehaviour {
 							}
 						}
 
-						GUI.DrawTexture (new Rect (Screen.width * 0.77f, Screen.height * (0.36f + notPos * 0.2f), Screen.width * 0.08f, Screen.height * 0.06f), textures[MENUPHASE_LEVELSELECT],ScaleMode.StretchToFill);
+						GUI.DrawTexture (new Rect (Screen.width * 0.77f, Screen.height * (0.36f + notPos * 0.2f), Screen.width * 0.08f, Screen.height * 0.06f), textures[31],ScaleMode.StretchToFill);
 						if (GUI.Button (new Rect (Screen.width * 0.7f, Screen.height * (0.3f + notPos * 0.2f), Screen.width * 0.15f, Screen.height * 0.15f), string.Empty, gs_main)) {
 							string maps = Regex.Replace(locations[loc*7+1], "[ ]","+");
 							maps = Regex.Replace(maps, "[\n]","+");
@@ -705,7 +705,7 @@ public class GameManager : MonoBehaviour {
 				break;
 
 			case MENUPHASE_LEVELSELECT:
-				GUI.DrawTexture (new Rect (Screen.width * 0.2f, Screen.height * 0.29f, Screen.width * 0.6f, Screen.height * 0.24f), textures [MENUPHASE_CHECKIN]);
+				GUI.DrawTexture (new Rect (Screen.width * 0.2f, Screen.height * 0.29f, Screen.width * 0.6f, Screen.height * 0.24f), textures [18]);
 				GUI.Label (new Rect (Screen.width * 0.205f, Screen.height * 0.24f, Screen.width * 0.4f, Screen.height * 0.05f), "Select Venue", gs_leftalign);
 				
 				if (GUI.Button (new Rect (Screen.width * 0.2f, Screen.height * 0.37f, Screen.width * 0.08f, Screen.width * 0.08f), string.Empty, L_arrow_button)) {
@@ -727,11 +727,11 @@ public class GameManager : MonoBehaviour {
 				GUI.Label (new Rect (Screen.width * 0.205f, Screen.height * 0.55f, Screen.width * 0.4f, Screen.height * 0.05f), "Select Rule Type", gs_leftalign);
 
 				if(currentRuleSet == 0){
-					GUI.DrawTexture (new Rect (Screen.width * 0.24f, Screen.height * 0.6f, Screen.width * 0.2f, Screen.height * 0.05f), textures [MENUPHASE_CHECKIN_SUCCESS]);
+					GUI.DrawTexture (new Rect (Screen.width * 0.24f, Screen.height * 0.6f, Screen.width * 0.2f, Screen.height * 0.05f), textures [19]);
 					GUI.DrawTexture (new Rect (Screen.width * 0.58f, Screen.height * 0.6f, Screen.width * 0.2f, Screen.height * 0.05f), textures [20]);
 				}else{
 					GUI.DrawTexture (new Rect (Screen.width * 0.24f, Screen.height * 0.6f, Screen.width * 0.2f, Screen.height * 0.05f), textures [20]);
-					GUI.DrawTexture (new Rect (Screen.width * 0.58f, Screen.height * 0.6f, Screen.width * 0.2f, Screen.height * 0.05f), textures [MENUPHASE_CHECKIN_SUCCESS]);
+					GUI.DrawTexture (new Rect (Screen.width * 0.58f, Screen.height * 0.6f, Screen.width * 0.2f, Screen.height * 0.05f), textures [19]);
 				}
 				if (GUI.Button (new Rect (Screen.width * 0.24f, Screen.height * 0.6f, Screen.width * 0.2f, Screen.height * 0.05f), string.Empty, gs_main)) {
 					currentRuleSet = 0;
@@ -753,7 +753,7 @@ public class GameManager : MonoBehaviour {
 				}
 				break;
 			case MENUPHASE_TABLESELECT:
-				GUI.DrawTexture (new Rect (Screen.width * 0.2f, Screen.height * 0.29f, Screen.width * 0.6f, Screen.height * 0.48f), textures [MENUPHASE_CHECKIN]);//screen
+				GUI.DrawTexture (new Rect (Screen.width * 0.2f, Screen.height * 0.29f, Screen.width * 0.6f, Screen.height * 0.48f), textures [18]);//screen
 				GUI.Label (new Rect (Screen.width * 0.205f, Screen.height * 0.24f, Screen.width * 0.4f, Screen.height * 0.05f), "Select Table", gs_leftalign);
 				
 				if (GUI.Button (new Rect (Screen.width * 0.2f, Screen.height * 0.5f, Screen.width * 0.08f, Screen.width * 0.08f), string.Empty, L_arrow_button)) {
@@ -821,9 +821,9 @@ public class GameManager : MonoBehaviour {
 						}
 						
 						if (msgs [(messageScroller + i) * 8 + 6] != string.Empty && msgs [(messageScroller + i) * 8 + 7] == "1") {
-							GUI.Label (new Rect (Screen.width * 0.88f, Screen.height * 0.3f + Screen.height * 0.08f * i, Screen.width * 0.01f, Screen.height * 0.08f), msgs [(messageScroller + i) * 8 + 6].Substring (0, MENUPHASE_MULTIPLAYER), gs_Red_Center_sm);
+							GUI.Label (new Rect (Screen.width * 0.88f, Screen.height * 0.3f + Screen.height * 0.08f * i, Screen.width * 0.01f, Screen.height * 0.08f), msgs [(messageScroller + i) * 8 + 6].Substring (0, 10), gs_Red_Center_sm);
 						} else if (msgs [(messageScroller + i) * 8 + 6] != string.Empty) {
-							GUI.Label (new Rect (Screen.width * 0.88f, Screen.height * 0.3f + Screen.height * 0.08f * i, Screen.width * 0.01f, Screen.height * 0.08f), msgs [(messageScroller + i) * 8 + 6].Substring (0, MENUPHASE_MULTIPLAYER), gs_center_smaller);
+							GUI.Label (new Rect (Screen.width * 0.88f, Screen.height * 0.3f + Screen.height * 0.08f * i, Screen.width * 0.01f, Screen.height * 0.08f), msgs [(messageScroller + i) * 8 + 6].Substring (0, 10), gs_center_smaller);
 						}
 						
 						if (GUI.Button (new Rect (Screen.width * 0.00f, Screen.height * 0.3f + Screen.height * 0.08f * i, Screen.width, Screen.height * 0.08f), string.Empty, gs_center_smaller)) {

@@ -38,9 +38,8 @@ public class LevelManager : MonoBehaviour
 	
 	/// <summary>
 	/// Each player has states for ball one, ball two and a third (extra) ball, plus rebuttal
-	/// variants. B0_R is a holding state after both rebuttal balls were made. The numbers matter
-	/// because SpawnCups uses STATE_PLAYER1B1_R (10) as the cup count and RemoveCups advances a
-	/// state with currentState++.
+	/// variants. B0_R is a holding state after both rebuttal balls were made. The order matters
+	/// because RemoveCups advances a state with currentState++.
 	/// </summary>
 	private const int STATE_STARTMATCH = 0;
 	private const int STATE_RPS = 1;
@@ -340,8 +339,8 @@ public class LevelManager : MonoBehaviour
 		}
 		else
 		{
-			// Passing STATE_PLAYER1B1_R (10) spawns full racks of 10 cups for both sides.
-			SpawnCups(STATE_PLAYER1B1_R);
+			// Full racks of 10 cups for both sides.
+			SpawnCups(10);
 		}
 	}
 	
@@ -668,7 +667,7 @@ public class LevelManager : MonoBehaviour
 	{
 		if(menuPhase > MENUPHASE_NULL)
 		{
-			GUI.DrawTexture(new Rect(Screen.width*0.25f,Screen.height*0.25f,Screen.width*0.5f,Screen.height*0.5f),gm.textures[STATE_ENDGAME]);
+			GUI.DrawTexture(new Rect(Screen.width*0.25f,Screen.height*0.25f,Screen.width*0.5f,Screen.height*0.5f),gm.textures[15]);
 			
 		}
 		
@@ -699,7 +698,7 @@ public class LevelManager : MonoBehaviour
 		
 		else if(menuPhase >= MENUPHASE_SHOWHTP1)
 		{
-			GUI.DrawTexture(new Rect(Screen.width*0.1f,Screen.height*0.1f,Screen.width*0.8f,Screen.height*0.8f),gm.textures[STATE_ENDGAME]);
+			GUI.DrawTexture(new Rect(Screen.width*0.1f,Screen.height*0.1f,Screen.width*0.8f,Screen.height*0.8f),gm.textures[15]);
 			
 			GUI.Label(new Rect(Screen.width*0.2f,Screen.height*0.8f,Screen.width*0.2f,Screen.height*0.1f),"Continue",gm.gs_main);
 			
@@ -730,7 +729,7 @@ public class LevelManager : MonoBehaviour
 		if(menuPhase == MENUPHASE_SHOWHTP1)
 		{
 
-			GUI.DrawTexture(new Rect(Screen.width*0.5f-Screen.height*0.1f,Screen.height*0.15f,Screen.height*0.2f,Screen.height*0.2f),gm.textures[STATE_PLAYER2B2_R],ScaleMode.ScaleToFit);
+			GUI.DrawTexture(new Rect(Screen.width*0.5f-Screen.height*0.1f,Screen.height*0.15f,Screen.height*0.2f,Screen.height*0.2f),gm.textures[14],ScaleMode.ScaleToFit);
 
 			GUI.DrawTexture(new Rect(Screen.width*0.3f,Screen.height*0.4f,Screen.width*0.4f,Screen.height*0.2f),htp_textures[0]);
 
@@ -776,7 +775,7 @@ public class LevelManager : MonoBehaviour
 			GUI.Label(new Rect(Screen.width*0.3f,Screen.height*0.5f,Screen.width*0.4f,Screen.height*0.4f),"Making both your shots on your turn \nwill get you your balls back.",gm.gs_center_smaller);
 		}
 		
-		GUI.DrawTexture(new Rect(Screen.width*0.9f,0,Screen.width*0.1f,Screen.height*0.05f),gm.textures[STATE_ENDGAME]);
+		GUI.DrawTexture(new Rect(Screen.width*0.9f,0,Screen.width*0.1f,Screen.height*0.05f),gm.textures[15]);
 		// Non-final tournament games count down from totalTime (300 s) and then show "EXP". Other
 		// games count up. E.g. 125 s remaining shows 02:05.
 		if(tourneyGame && !tourneyFinalsMatch)
@@ -793,20 +792,20 @@ public class LevelManager : MonoBehaviour
 		
 		if((currentState >= STATE_PLAYER1B0_R && currentState != STATE_ENDGAME) || inRebuttal)
 		{
-			GUI.DrawTexture(new Rect(Screen.width*0.5f,Screen.height*0.95f,Screen.width*0.25f,Screen.height*0.05f),gm.textures[STATE_ENDGAME]);
+			GUI.DrawTexture(new Rect(Screen.width*0.5f,Screen.height*0.95f,Screen.width*0.25f,Screen.height*0.05f),gm.textures[15]);
 			GUI.Label(new Rect(Screen.width*0.5f,Screen.height*0.95f,Screen.width*0.25f,Screen.height*0.05f),"IN REBUTTAL",gm.gs_main);
 		}
 		
 		if(OTNum > 0)
 		{
-			GUI.DrawTexture(new Rect(Screen.width*0.75f,0,Screen.width*0.15f,Screen.height*0.05f),gm.textures[STATE_ENDGAME]);
+			GUI.DrawTexture(new Rect(Screen.width*0.75f,0,Screen.width*0.15f,Screen.height*0.05f),gm.textures[15]);
 			GUI.Label(new Rect(Screen.width*0.75f,0,Screen.width*0.15f,Screen.height*0.05f),"" + OTNum + " OT",gm.gs_main);
 		}
 		
 		//player stats
 		if(currentState < STATE_PLAYER1B1 || currentState == STATE_ENDGAME)
 		{
-			GUI.DrawTexture(new Rect(Screen.width*0.25f,Screen.height*0.55f,Screen.width*0.5f,Screen.height*0.3f),gm.textures[STATE_ENDGAME]);
+			GUI.DrawTexture(new Rect(Screen.width*0.25f,Screen.height*0.55f,Screen.width*0.5f,Screen.height*0.3f),gm.textures[15]);
 			GUI.Label(new Rect(Screen.width*0.3f,Screen.height*0.575f,Screen.width*0.5f,Screen.height*0.05f),playerList[0].plName,gm.gs_leftalign);
 			GUI.Label(new Rect(Screen.width*0.3f,Screen.height*0.725f,Screen.width*0.5f,Screen.height*0.05f),playerList[1].plName,gm.gs_leftalign);
 			
@@ -817,7 +816,7 @@ public class LevelManager : MonoBehaviour
 			{}
 		}
 		
-		GUI.DrawTexture(new Rect(0,0,Screen.width*0.5f,Screen.height*0.05f),gm.textures[STATE_ENDGAME]);
+		GUI.DrawTexture(new Rect(0,0,Screen.width*0.5f,Screen.height*0.05f),gm.textures[15]);
 		if(IsPlayer1Shot())
 		{
 			GUI.Label(new Rect(0,0,Screen.width*0.5f,Screen.height*0.05f),playerList[0].plName,gm.gs_main);
@@ -839,7 +838,7 @@ public class LevelManager : MonoBehaviour
 			GUI.Label(new Rect(0,0,Screen.width*0.5f,Screen.height*0.05f),"Exhibition Game",gm.gs_main);
 		}
 		
-		GUI.DrawTexture(new Rect(Screen.width*0.5f,0,Screen.width*0.25f,Screen.height*0.05f),gm.textures[STATE_ENDGAME]);
+		GUI.DrawTexture(new Rect(Screen.width*0.5f,0,Screen.width*0.25f,Screen.height*0.05f),gm.textures[15]);
 		if(IsBall1Shot())
 		{
 			GUI.Label(new Rect(Screen.width*0.5f,0,Screen.width*0.25f,Screen.height*0.05f),"Shot 1/2",gm.gs_main);
@@ -859,11 +858,11 @@ public class LevelManager : MonoBehaviour
 		
 		if(currentState == STATE_ENDGAME)
 		{
-			GUI.DrawTexture(new Rect(Screen.width*0.25f,Screen.height*0.4f,Screen.width*0.5f,Screen.height*0.1f),gm.textures[STATE_ENDGAME]);
+			GUI.DrawTexture(new Rect(Screen.width*0.25f,Screen.height*0.4f,Screen.width*0.5f,Screen.height*0.1f),gm.textures[15]);
 			GUI.Label(new Rect(Screen.width*0.25f,Screen.height*0.4f,Screen.width*0.5f,Screen.height*0.1f),"GAME OVER",gm.gs_main);
 		}
 		
-		GUI.DrawTexture(new Rect(Screen.width*0,Screen.height*0.95f,Screen.width*0.5f,Screen.height*0.05f),gm.textures[STATE_ENDGAME]);
+		GUI.DrawTexture(new Rect(Screen.width*0,Screen.height*0.95f,Screen.width*0.5f,Screen.height*0.05f),gm.textures[15]);
 		// The shot-type button edits myPlayer1's type when player 1 is local or player 2 is the
 		// AI, and myPlayer2's type otherwise. The type cycles 0 to 2.
 		if((IsPlayer1Shot() && playerList[0].isLocal) || (IsPlayer2Shot() && playerList[1].isAI))
@@ -894,7 +893,7 @@ public class LevelManager : MonoBehaviour
 			}
 		}
 		
-		GUI.DrawTexture(new Rect(Screen.width*0.75f,Screen.height*0.95f,Screen.width*0.25f,Screen.height*0.05f),gm.textures[STATE_ENDGAME]);
+		GUI.DrawTexture(new Rect(Screen.width*0.75f,Screen.height*0.95f,Screen.width*0.25f,Screen.height*0.05f),gm.textures[15]);
 		if(GUI.Button(new Rect(Screen.width*0.75f,Screen.height*0.95f,Screen.width*0.25f,Screen.height*0.05f),"MENU",gm.gs_main))
 		{
 			if(menuPhase != MENUPHASE_SHOWMENU)
@@ -2269,11 +2268,11 @@ public class LevelManager : MonoBehaviour
 		float xpos = -1.37f;
 		float ypos = 0;
 		
-		// num counts down from STATE_PLAYER1B1_R (10). With 10 the loop runs i = 0..9 and builds
+		// num counts down from 10. With 10 the loop runs i = 0..9 and builds
 		// rows of 1, 2, 3 and 4 cups. Each row steps 0.14 in x, and each row starts at z -(row
 		// index)*0.08. E.g. the second row is at z -0.08 and 0.08 with x -1.51.
-		int iterNum = STATE_PLAYER1B1_R - num;
-		for(int i=iterNum;i<STATE_PLAYER1B1_R;i++)
+		int iterNum = 10 - num;
+		for(int i=iterNum;i<10;i++)
 		{
 			Instantiate(cupPrefab1,new Vector3(xpos,1.13f,ypos),qr);
 			
@@ -2297,8 +2296,8 @@ public class LevelManager : MonoBehaviour
 		ypos = 0;
 		
 		
-		iterNum = STATE_PLAYER1B1_R - num;
-		for(int i=iterNum;i<STATE_PLAYER1B1_R;i++)
+		iterNum = 10 - num;
+		for(int i=iterNum;i<10;i++)
 		{
 			Instantiate(cupPrefab2,new Vector3(xpos,1.13f,ypos),qr);
 			
