@@ -29,11 +29,11 @@ public class AdManager : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Re-shows the banner on every frame spent in a menu phase while AD_LOADED is false.
-		if(ADS_ON && !AD_LOADED && gm.menuPhase != -1)
+		if(ADS_ON && !AD_LOADED && gm.menuPhase != GameManager.MENUPHASE_NULL)
 		{
 			ShowAds();
 		}
-		else if (gm.menuPhase == -1 && AD_LOADED && !gm.nl.enabled){
+		else if (gm.menuPhase == GameManager.MENUPHASE_NULL && AD_LOADED && !gm.nl.enabled){
 			// Outside the menu, the banner hides only when tm.curState is negative or 8 and nl is
 			// disabled.
 			if(gm.tm.curState< 0 || gm.tm.curState == 8)

@@ -442,13 +442,13 @@ public class GameManager : MonoBehaviour {
 				if (GUI.Button (new Rect (Screen.width * 0.08f, Screen.height * 0.48f, Screen.width * 0.4f, Screen.height * 0.05f), "Stat Tracking", gs_main_large)) {
 					SetDebugTxt("Stat");
 					hs.enabled = true;
-					hs.setState(0);
+					hs.setState(HighScores.STATE_STATS);
 					hs.BeginHS(false);
 				}
 				if (GUI.Button (new Rect (Screen.width * 0.08f, Screen.height * 0.56f, Screen.width * 0.4f, Screen.height * 0.05f), "Standings", gs_main_large)) {
 					SetDebugTxt("Stat_standings");
 					hs.enabled = true;
-					hs.setState(6);
+					hs.setState(HighScores.STATE_STANDINGS);
 					hs.BeginHS(false);
 				}
 				if (GUI.Button (new Rect (Screen.width * 0.08f, Screen.height * 0.64f, Screen.width * 0.4f, Screen.height * 0.05f), "Options", gs_main_large)) {
@@ -1300,7 +1300,7 @@ public class GameManager : MonoBehaviour {
 		menuPhase = MENUPHASE_MAINMENU;
 	}
 	public void MainMenuNetworkMenu(){
-		menuPhase = 3;
+		menuPhase = MENUPHASE_TOURNAMENTMENU;
 	}
 	public void TourneyMode(int t1c, int t2c){
 		tm.ShowScores (t1c, t2c);

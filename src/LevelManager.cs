@@ -133,7 +133,7 @@ public class LevelManager : MonoBehaviour
 	
 	public int turn = 1;
 	
-	private int menuPhase = 0;
+	private int menuPhase = MENUPHASE_NULL;
 	
 	public List<Texture2D> htp_textures;
 	
@@ -1950,7 +1950,7 @@ public class LevelManager : MonoBehaviour
 	
 	private void UnPause()
 	{
-		menuPhase = 0;
+		menuPhase = MENUPHASE_NULL;
 		Time.timeScale = 1f;
 		
 		currentTime = 0f;
@@ -1958,7 +1958,7 @@ public class LevelManager : MonoBehaviour
 	
 	private void Pause()
 	{
-		menuPhase = 1;
+		menuPhase = MENUPHASE_SHOWMENU;
 		// timeScale 0 freezes physics and Time.time-based timers while the menu is open.
 		Time.timeScale = 0f;
 		
