@@ -211,7 +211,7 @@ public class GameManager : MonoBehaviour {
 		locationsTxt = new List<Texture2D> ();
 		StartCoroutine(GetMessages ());
 		StartCoroutine (GetLocations ());
-		cameraSway = (PlayerPrefs.GetInt ("SwayCmera") == 1) ? true : false;
+		cameraSway = PlayerPrefs.GetInt ("SwayCmera") == 1;
 	}
 
 	void Update(){
@@ -263,7 +263,7 @@ public class GameManager : MonoBehaviour {
 	void OnGUI(){
 		//Logo
 		if (menuPhase >= MENUPHASE_LOGIN) {
-			GUI.DrawTexture (new Rect (0f, 0f, (float)Screen.width, (float)Screen.height), textures [0]);
+			GUI.DrawTexture (new Rect (0f, 0f, Screen.width, Screen.height), textures [0]);
 			GUI.DrawTexture (new Rect (Screen.width * 0.07f, 0, Screen.width * 0.86f, Screen.height / 4.5f), textures [1]);
 
 			if (GUI.Button (new Rect (Screen.width * 0.6f, 0, Screen.width * 0.4f, Screen.height / 4.5f), string.Empty, gs_main)) {
@@ -803,7 +803,7 @@ public class GameManager : MonoBehaviour {
 				
 					if (messageScroller + i < msg_imgs.Length) {
 						if ((messageScroller + i) % 2 == 0) {
-							GUI.DrawTexture (new Rect (0f, Screen.height * 0.3f + Screen.height * 0.08f * i, (float)Screen.width, Screen.height * 0.08f), textures [13],ScaleMode.StretchToFill);
+							GUI.DrawTexture (new Rect (0f, Screen.height * 0.3f + Screen.height * 0.08f * i, Screen.width, Screen.height * 0.08f), textures [13],ScaleMode.StretchToFill);
 						}
 						
 						if (msg_imgs [messageScroller + i] == null) {

@@ -56,7 +56,7 @@ public class HighScores : MonoBehaviour {
 	}
 
 	void OnGUI(){
-		GUI.DrawTexture(new Rect(0f, 0f, (float)Screen.width, (float)Screen.height), gm.textures[0]);
+		GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), gm.textures[0]);
 		GUI.DrawTexture(new Rect(Screen.width * 0.07f, 0, Screen.width * 0.86f, Screen.height / 4.5f), gm.textures[1]);
 
 		if(curState == STATE_STATS){

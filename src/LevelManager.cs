@@ -1034,7 +1034,7 @@ public class LevelManager : MonoBehaviour
 		
 		// Each 0.08 of table z moves the aim 0.1 of screen width, e.g. z 0.16 gives 0.2, which is
 		// 0.3 or 0.7 of the width.
-		posIndexZ = (float)(Mathf.Abs(targetPos.z)/0.08f) * 0.1f;
+		posIndexZ = Mathf.Abs(targetPos.z)/0.08f * 0.1f;
 		
 		gm.SetDebugTxt((int)(Mathf.Abs(targetPos.x)*100) + " ----r");
 		// Row from |x|*100 truncated. Two cases per row absorb float truncation (1.79 may become
