@@ -73,20 +73,20 @@ public class CupScript : MonoBehaviour {
 		particleSys.SetActive(false);
 		splashing = false;
 	}
-	void OnTriggerExit(Collider collidier)
+	void OnTriggerExit(Collider c)
 	{			
-		if(collidier.gameObject.tag == "Ball")
+		if(c.gameObject.tag == "Ball")
 		{
 			Debug.Log ("Ball Exit");
 			// On exit, drag goes back to 0 and 0.05 and the slot is freed.
-			if(b1 == collidier.rigidbody)
+			if(b1 == c.rigidbody)
 			{
 				b1.drag = 0;
 				b1.angularDrag = 0.05f;
 				b1 = null;
 				b1Phase = -1;
 			}
-			if(b2 == collidier.rigidbody)
+			if(b2 == c.rigidbody)
 			{
 				b2.drag = 0;
 				b2.angularDrag = 0.05f;

@@ -17,7 +17,7 @@ public class GameManager : MonoBehaviour {
 	public const int MENUPHASE_LOADING = 5;
 
 	public const int MENUPHASE_MULTIPLAYER = 10;
-	public const int MENUPHASE_NOTONMENU = -20;
+	public const int MENUPHASE_NOTIFICATIONS = -20;
 
 	public const int MENUPHASE_LEVELSELECT = 31;
 	public const int MENUPHASE_TABLESELECT = 69;
@@ -124,7 +124,7 @@ public class GameManager : MonoBehaviour {
 	private Dictionary<string, string[]> FeedProperties = new Dictionary<string, string[]> ();
 
 	private bool showNewMessageIcon = false;
-	private float loginTIme = 0;
+	private float loginTime = 0;
 	private bool isCheckingIn = false;
 	private bool showFailureMsg = false;
 	private bool gettingMsgs = false;
@@ -225,7 +225,7 @@ public class GameManager : MonoBehaviour {
 		}
 	}
 
-	private void CallFBFeed2(){
+	private void CallFBCheckIn(){
 		SetDebugTxt ("Checking In");
 		WWWForm wwwf = new WWWForm();
 
@@ -337,7 +337,7 @@ public class GameManager : MonoBehaviour {
 					if (GUI.Button (new Rect (Screen.width * 0.3f, Screen.height * 0.9f-GUIShift, Screen.width * 0.4f, Screen.height * 0.1f), string.Empty, gray_button)) {
 						try {
 							isCheckingIn = true;
-							CallFBFeed2 ();
+							CallFBCheckIn ();
 							SetDebugTxt ("Feed dialog called");
 						} catch (Exception e) {
 							Debug.Log (e.Message);
@@ -390,9 +390,9 @@ public class GameManager : MonoBehaviour {
 					FBLoggingin = false;
 				} else if (FBLoggingin == true) {
 					ShowLoadingTexture(Screen.width*0.5f-Screen.height*0.15f, Screen.height*0.4f, Screen.height*0.3f, Screen.height*0.3f, ScaleMode.StretchToFill);
-					loginTIme += Time.deltaTime;
+					loginTime += Time.deltaTime;
 
-					if(loginTIme >= 10.0f){
+					if(loginTime >= 10.0f){
 						if (GUI.Button (new Rect (Screen.width * 0.35f, Screen.height * 0.75f, Screen.width * 0.3f, Screen.height * 0.05f), "Cancel Login", gs_title)) {
 							FBLoggingin = false;
 							FB.Logout();
@@ -486,7 +486,7 @@ public class GameManager : MonoBehaviour {
 						LoadLevel ("InteractiveConsole");
 					}
 					if (GUI.Button (new Rect (Screen.width * 0.22f, Screen.height * 0.84f, Screen.width * 0.4f, Screen.height * 0.05f), "Notification Test", gs_leftalign)) {
-						menuPhase = MENUPHASE_NOTONMENU;
+						menuPhase = MENUPHASE_NOTIFICATIONS;
 					}
 				}
 //LANVITOR STUFF
@@ -902,7 +902,7 @@ public class GameManager : MonoBehaviour {
 				}
 				break;
 				
-			case MENUPHASE_NOTONMENU:
+			case MENUPHASE_NOTIFICATIONS:
 				GUI.Box (new Rect (Screen.width * 0.05f, Screen.height * 0.00f, Screen.width * 0.9f, Screen.height * 1.0f), "ECPN options");
 				
 				if (GUI.Button (new Rect (Screen.width * 0.05f, Screen.height * 0.10f, Screen.width * 0.9f, Screen.height * 0.1f), "Register device")) {
@@ -1036,7 +1036,7 @@ public class GameManager : MonoBehaviour {
 	
 	private void CallFBLogin()
 	{
-		loginTIme = 0;
+		loginTime = 0;
 		SetDebugTxt("logginging in");
 		FB.Login("basic_info,user_friends,publish_actions ", LoginCallback);
 	}
