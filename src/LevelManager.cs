@@ -75,8 +75,8 @@ public class LevelManager : MonoBehaviour
 	
 	private Vector3 campos;
 	
-	private bool screenT1 = false;
-	private bool screenT = false;
+	private bool touchBegan = false;
+	private bool touchMoved = false;
 	
 	private bool teamsOfOne = true;
 	
@@ -167,19 +167,18 @@ public class LevelManager : MonoBehaviour
 	
 	private bool asyncGamePl1 = false;
 	
-	private Quaternion qr;
+	private Quaternion cupRotation;
 	
 
 	
-	static private Dictionary<string,int> bt;
 	
 	
 	// Use this for initialization
 	void Start () 
 	{
 		// Among possibly several GameManager objects, only the one flagged origGM is used.
-		GameObject[] g1 = GameObject.FindGameObjectsWithTag("GameManager");
-		foreach(GameObject g in g1)
+		GameObject[] gms = GameObject.FindGameObjectsWithTag("GameManager");
+		foreach(GameObject g in gms)
 		{
 			if(g.GetComponent<GameManager>().origGM)
 			{
@@ -192,9 +191,9 @@ public class LevelManager : MonoBehaviour
 		// Font scales with the screen, e.g. 30 px on a 900 px tall screen.
 		gs.fontSize = Screen.height/30;
 		
-		qr = new Quaternion();
+		cupRotation = new Quaternion();
 		// Every cup is spawned with this 92 degree yaw.
-		qr.eulerAngles = new Vector3(0f,92f,0f);
+		cupRotation.eulerAngles = new Vector3(0f,92f,0f);
 				
 		if(gm)
 		{
@@ -414,7 +413,7 @@ public class LevelManager : MonoBehaviour
 	/// <summary>
 	/// type 0 is touch, 1 is mouse; phase 0 is began, 1 is held or moved, 2 is released. A shot
 	/// needs three things: a press inside the centre square (3/8 to 5/8 of each axis), at least one
-	/// held/moved frame (screenT), and a release. The press is ignored within 0.3 s of a state
+	/// held/moved frame (touchMoved), and a release. The press is ignored within 0.3 s of a state
 	/// change, so the tap that ends a state cannot start a shot.
 	/// </summary>
 	public void HandleTouching(int type, int phase)
@@ -424,9 +423,9 @@ public class LevelManager : MonoBehaviour
 			if( (!ballLaunched && IsPlayer1Shot() && (playerList[0].isLocal || playerList[0].isLocalInNetworkedGame)) ||
 				(!ballLaunched && IsPlayer2Shot() && (playerList[1].isLocal || playerList[1].isLocalInNetworkedGame)))
 			{
-				if(phase == 1 && screenT1)
+				if(phase == 1 && touchBegan)
 				{
-					screenT = true;
+					touchMoved = true;
 				}
 				else if(phase == 0 && currentTime > 0.3f)
 				{
@@ -439,7 +438,7 @@ public class LevelManager : MonoBehaviour
 							Screen.height - Input.mousePosition.y >= Screen.height*3/8 &&
 							Screen.height - Input.mousePosition.y < Screen.height*5/8)
 						{
-							screenT1 = true;
+							touchBegan = true;
 						}
 					}
 					
@@ -450,12 +449,12 @@ public class LevelManager : MonoBehaviour
 						 	Screen.height - Input.touches[0].position.y >= Screen.height*3/8 &&
 						 	Screen.height - Input.touches[0].position.y < Screen.height*5/8)
 						{
-							screenT1 = true;
+							touchBegan = true;
 						}
 					}
 				}
 				
-				if(screenT1)
+				if(touchBegan)
 				{
 					if(type == 0)
 						screenTouchPos = Input.touches[0].position;
@@ -466,12 +465,12 @@ public class LevelManager : MonoBehaviour
 						startSTP = screenTouchPos;
 				}
 				
-				if(phase == 2 && screenT1 && screenT && !ballLaunched)
+				if(phase == 2 && touchBegan && touchMoved && !ballLaunched)
 				{
 					LaunchBall(-1);
 						
-					screenT1 = false;
-					screenT = false;
+					touchBegan = false;
+					touchMoved = false;
 				}
 			}
 		}
@@ -511,11 +510,11 @@ public class LevelManager : MonoBehaviour
 	{
 		string myCups = "";
 		
-		GameObject[] gs = GameObject.FindGameObjectsWithTag("Cup2");
+		GameObject[] cups = GameObject.FindGameObjectsWithTag("Cup2");
 		
-		foreach(GameObject g in gs )
+		foreach(GameObject cup in cups )
 		{
-			switch(Mathf.RoundToInt(g.transform.position.z * 100f))
+			switch(Mathf.RoundToInt(cup.transform.position.z * 100f))
 			{
 			case -24:
 				myCups += "9";
@@ -530,13 +529,13 @@ public class LevelManager : MonoBehaviour
 				myCups += "3";
 				break;
 			case -8:
-				if(g.transform.position.x >= (1.79f-0.01f))
+				if(cup.transform.position.x >= (1.79f-0.01f))
 					myCups += "8";
 				else
 					myCups += "2";
 				break;
 			case 8:
-				if(g.transform.position.x >= (1.79f-0.01f))
+				if(cup.transform.position.x >= (1.79f-0.01f))
 					myCups += "7";
 				else
 					myCups += "1";
@@ -544,7 +543,7 @@ public class LevelManager : MonoBehaviour
 			case 0:
 				// Covers both racks: x 1.65 (10-cup layout) or 1.79 (6-cup layout) gives '4', and
 				// the front cup gives '0'.
-				if(g.transform.position.x >= (1.65f-0.01f))
+				if(cup.transform.position.x >= (1.65f-0.01f))
 					myCups += "4";
 				else
 					myCups += "0";
@@ -905,7 +904,7 @@ public class LevelManager : MonoBehaviour
 		// Aim guide: dots at the start point, at 1/4, 1/2 and 3/4 of the drag, and a large marker
 		// at the finger. Screen y is flipped for GUI space. Each dot is 26 px, offset by 13 px so
 		// that it is centred.
-		if(screenT)
+		if(touchMoved)
 		{
 			GUI.Label(new Rect(startSTP.x - 13f,Screen.height - startSTP.y - 13f,26,26), trans);
 			
@@ -984,10 +983,10 @@ public class LevelManager : MonoBehaviour
 			target = "Cup2";
 		
 		Vector3 targetPos = new Vector3(0,0,0);
-		GameObject[] gs = GameObject.FindGameObjectsWithTag(target);
+		GameObject[] cups = GameObject.FindGameObjectsWithTag(target);
 		
 		// Needs at least one cup of the target tag; Random.Range(0,0) would index an empty array.
-		targetPos = gs[UnityEngine.Random.Range(0,gs.Length)].transform.position;
+		targetPos = cups[UnityEngine.Random.Range(0,cups.Length)].transform.position;
 		
 		
 		//x position
@@ -1478,21 +1477,21 @@ public class LevelManager : MonoBehaviour
 		// 0, after every ball under ruleSet 1, or once tournament time has expired.
 		if((currentState == STATE_PLAYER1B2 || currentState == STATE_PLAYER1B2_R) && ruleSet == 0 || (ruleSet == 1 || (tourneyGame && gameTime >= totalTime && IsPlayer1Shot())))
 		{
-			GameObject[] g2 = GameObject.FindGameObjectsWithTag("Cup2");
+			GameObject[] cups = GameObject.FindGameObjectsWithTag("Cup2");
 			
-			foreach(GameObject g in g2)
+			foreach(GameObject cup in cups)
 			{
-				g.transform.FindChild("GameObject").GetComponent<CupScript>().CheckCups();
+				cup.transform.FindChild("GameObject").GetComponent<CupScript>().CheckCups();
 			}
 		}
 		
 		if((currentState == STATE_PLAYER2B2 || currentState == STATE_PLAYER2B2_R) && ruleSet == 0 || (ruleSet == 1 || (tourneyGame && gameTime >= totalTime && IsPlayer2Shot())))
 		{
-			GameObject[] g1 = GameObject.FindGameObjectsWithTag("Cup");
+			GameObject[] cups = GameObject.FindGameObjectsWithTag("Cup");
 			
-			foreach(GameObject g in g1)
+			foreach(GameObject cup in cups)
 			{
-				g.transform.FindChild("GameObject").GetComponent<CupScript>().CheckCups();
+				cup.transform.FindChild("GameObject").GetComponent<CupScript>().CheckCups();
 			}
 		}
 		
@@ -1685,17 +1684,17 @@ public class LevelManager : MonoBehaviour
 		pos1.eulerAngles = new Vector3(myTransform.eulerAngles.x,myTransform.eulerAngles.y,-1f * cameraSwayLeft * ((1f*cupsMade)/10f));
 		pos2.eulerAngles = new Vector3(myTransform.eulerAngles.x,myTransform.eulerAngles.y,cameraSwayLeft * ((1f*cupsMade)/10f));
 		
-		float f1 = (Time.timeSinceLevelLoad - swayTime)/swayTimeChange;
+		float swayProgress = (Time.timeSinceLevelLoad - swayTime)/swayTimeChange;
 		
 		if(swayPos == 0)
 		{
 			// The blend starts at 1, since sin(pi/2) = 1, and eases through the 3-radian phase
 			// within each 3 s segment.
-			myTransform.rotation = Quaternion.Slerp(pos1,pos2,((Mathf.Sin(3 * f1 + Mathf.PI/2)+1)/2f));
+			myTransform.rotation = Quaternion.Slerp(pos1,pos2,((Mathf.Sin(3 * swayProgress + Mathf.PI/2)+1)/2f));
 		}
 		else
 		{
-			myTransform.rotation = Quaternion.Slerp(pos2,pos1,((Mathf.Sin(3 * f1 + Mathf.PI/2)+1)/2f));
+			myTransform.rotation = Quaternion.Slerp(pos2,pos1,((Mathf.Sin(3 * swayProgress + Mathf.PI/2)+1)/2f));
 		}
 	}
 
@@ -1813,13 +1812,13 @@ public class LevelManager : MonoBehaviour
 		// Overtime cups are spawned far below the table at y -11.13. With made counts set to 7 and
 		// the last counts to 0, the next turn's re-rack checks fire and move these three cups onto
 		// the table.
-		Instantiate(cupPrefab1,new Vector3(0f,-11.13f,0f),qr);
-		Instantiate(cupPrefab1,new Vector3(0f,-11.13f,5f),qr);
-		Instantiate(cupPrefab1,new Vector3(0f,-11.13f,10f),qr);
+		Instantiate(cupPrefab1,new Vector3(0f,-11.13f,0f),cupRotation);
+		Instantiate(cupPrefab1,new Vector3(0f,-11.13f,5f),cupRotation);
+		Instantiate(cupPrefab1,new Vector3(0f,-11.13f,10f),cupRotation);
 		
-		Instantiate(cupPrefab2,new Vector3(0f,-11.13f,0f),qr);
-		Instantiate(cupPrefab2,new Vector3(0f,-11.13f,5f),qr);
-		Instantiate(cupPrefab2,new Vector3(0f,-11.13f,10f),qr);
+		Instantiate(cupPrefab2,new Vector3(0f,-11.13f,0f),cupRotation);
+		Instantiate(cupPrefab2,new Vector3(0f,-11.13f,5f),cupRotation);
+		Instantiate(cupPrefab2,new Vector3(0f,-11.13f,10f),cupRotation);
 
 		Team2CupsMade = 7;
 		Team1CupsMade = 7;
@@ -1997,9 +1996,9 @@ public class LevelManager : MonoBehaviour
 		// removes two more cups.
 		ballsback = ((cupmade1 != null) && (cupmade2 != null));
 		bool twocupsmade = ((cupmade1 != null) && (cupmade2 != null) && (cupmade1 == cupmade2));		
-		bool amc = ((cupmade1 != null) || (cupmade2 != null));
+		bool anyCupMade = ((cupmade1 != null) || (cupmade2 != null));
 		
-		gm.SetDebugTxt("MADE A CUP: " + amc);
+		gm.SetDebugTxt("MADE A CUP: " + anyCupMade);
 		
 		GameObject tCupmade1 = null, tCupmade2 = null;
 		
@@ -2116,7 +2115,7 @@ public class LevelManager : MonoBehaviour
 		else if(inRebuttal)
 		{
 			// In rebuttal, a made cup keeps the shooter going. A miss ends the game.
-			if(amc)
+			if(anyCupMade)
 			{
 				if(currentState == STATE_PLAYER1B2_R)
 					currentState = STATE_PLAYER1B1_R;
@@ -2199,57 +2198,57 @@ public class LevelManager : MonoBehaviour
 	/// </summary>
 	private GameObject GetFrontMostCup(int pl, GameObject c1, GameObject c2, GameObject c3, GameObject c4)
 	{
-		GameObject temp = null;
+		GameObject frontMost = null;
 		
 		if(pl == 2)
 		{
-			GameObject[] g1 = GameObject.FindGameObjectsWithTag("Cup");
+			GameObject[] cups = GameObject.FindGameObjectsWithTag("Cup");
 			
-			if(g1.Length == 0)
+			if(cups.Length == 0)
 			{
 				return null;
 			}
 			
-			for(int i=0;i<g1.Length;i++)
+			for(int i=0;i<cups.Length;i++)
 			{
-				if(temp == null && g1[i] != c1 && g1[i] != c2 && g1[i] != c3 && g1[i] != c4)
+				if(frontMost == null && cups[i] != c1 && cups[i] != c2 && cups[i] != c3 && cups[i] != c4)
 				{
-					temp = g1[i];
+					frontMost = cups[i];
 				}
-				if(temp != null)
+				if(frontMost != null)
 				{
-					if(g1[i].transform.position.x > temp.transform.position.x && g1[i] != c1 && g1[i] != c2 && g1[i] != c3 && g1[i] != c4)
-						temp = g1[i];
+					if(cups[i].transform.position.x > frontMost.transform.position.x && cups[i] != c1 && cups[i] != c2 && cups[i] != c3 && cups[i] != c4)
+						frontMost = cups[i];
 				}
 			}
 		}
 		else
 		{
-			GameObject[] g1 = GameObject.FindGameObjectsWithTag("Cup2");
+			GameObject[] cups = GameObject.FindGameObjectsWithTag("Cup2");
 			
-			if(g1.Length == 0)
+			if(cups.Length == 0)
 			{
 				return null;
 			}
 			
-			for(int i=0;i<g1.Length;i++)
+			for(int i=0;i<cups.Length;i++)
 			{
-				if(temp == null && g1[i] != c1 && g1[i] != c2 && g1[i] != c3 && g1[i] != c4)
+				if(frontMost == null && cups[i] != c1 && cups[i] != c2 && cups[i] != c3 && cups[i] != c4)
 				{
-					temp = g1[i];
+					frontMost = cups[i];
 				}
-				if(temp != null)
+				if(frontMost != null)
 				{
-					if(g1[i].transform.position.x < temp.transform.position.x && g1[i] != c1 && g1[i] != c2 && g1[i] != c3 && g1[i] != c4)
-						temp = g1[i];
+					if(cups[i].transform.position.x < frontMost.transform.position.x && cups[i] != c1 && cups[i] != c2 && cups[i] != c3 && cups[i] != c4)
+						frontMost = cups[i];
 				}
 			}
 		}
 		
-		if(temp != null)
-			gm.SetDebugTxt("Player " + pl + " Front Most Cup: " + temp.transform.position);
+		if(frontMost != null)
+			gm.SetDebugTxt("Player " + pl + " Front Most Cup: " + frontMost.transform.position);
 		
-		return temp;
+		return frontMost;
 	}
 	
 	//remove ball from table
@@ -2274,7 +2273,7 @@ public class LevelManager : MonoBehaviour
 		int iterNum = 10 - num;
 		for(int i=iterNum;i<10;i++)
 		{
-			Instantiate(cupPrefab1,new Vector3(xpos,1.13f,ypos),qr);
+			Instantiate(cupPrefab1,new Vector3(xpos,1.13f,ypos),cupRotation);
 			
 			ypos += 0.16f;
 			
@@ -2299,7 +2298,7 @@ public class LevelManager : MonoBehaviour
 		iterNum = 10 - num;
 		for(int i=iterNum;i<10;i++)
 		{
-			Instantiate(cupPrefab2,new Vector3(xpos,1.13f,ypos),qr);
+			Instantiate(cupPrefab2,new Vector3(xpos,1.13f,ypos),cupRotation);
 			
 			ypos += 0.16f;
 			
@@ -2330,25 +2329,25 @@ public class LevelManager : MonoBehaviour
 				switch(c)
 				{
 					case '0':
-						Instantiate(cupPrefab1,new Vector3(-1.51f,1.13f,0f),qr);
+						Instantiate(cupPrefab1,new Vector3(-1.51f,1.13f,0f),cupRotation);
 						break;
 					case '1':
-						Instantiate(cupPrefab1,new Vector3(-1.65f,1.13f,-0.08f),qr);
+						Instantiate(cupPrefab1,new Vector3(-1.65f,1.13f,-0.08f),cupRotation);
 						break;
 					case '2':
-						Instantiate(cupPrefab1,new Vector3(-1.65f,1.13f,0.08f),qr);
+						Instantiate(cupPrefab1,new Vector3(-1.65f,1.13f,0.08f),cupRotation);
 						break;
 					case '3':
-						Instantiate(cupPrefab1,new Vector3(-1.79f,1.13f,-0.16f),qr);
+						Instantiate(cupPrefab1,new Vector3(-1.79f,1.13f,-0.16f),cupRotation);
 						break;
 					case '4':
-						Instantiate(cupPrefab1,new Vector3(-1.79f,1.13f,-0f),qr);
+						Instantiate(cupPrefab1,new Vector3(-1.79f,1.13f,-0f),cupRotation);
 						break;
 					case '5':
-						Instantiate(cupPrefab1,new Vector3(-1.79f,1.13f,0.16f),qr);
+						Instantiate(cupPrefab1,new Vector3(-1.79f,1.13f,0.16f),cupRotation);
 						break;
 					default:
-						Instantiate(cupPrefab1,new Vector3(-1.51f,1.13f,0f),qr);
+						Instantiate(cupPrefab1,new Vector3(-1.51f,1.13f,0f),cupRotation);
 						break;
 				}
 			}
@@ -2360,34 +2359,34 @@ public class LevelManager : MonoBehaviour
 				switch(c)
 				{
 					case '0':
-						Instantiate(cupPrefab1,new Vector3(-1.37f,1.13f,0f),qr);
+						Instantiate(cupPrefab1,new Vector3(-1.37f,1.13f,0f),cupRotation);
 						break;
 					case '1':
-						Instantiate(cupPrefab1,new Vector3(-1.51f,1.13f,-0.08f),qr);
+						Instantiate(cupPrefab1,new Vector3(-1.51f,1.13f,-0.08f),cupRotation);
 						break;
 					case '2':
-						Instantiate(cupPrefab1,new Vector3(-1.51f,1.13f,0.08f),qr);
+						Instantiate(cupPrefab1,new Vector3(-1.51f,1.13f,0.08f),cupRotation);
 						break;
 					case '3':
-						Instantiate(cupPrefab1,new Vector3(-1.65f,1.13f,-0.16f),qr);
+						Instantiate(cupPrefab1,new Vector3(-1.65f,1.13f,-0.16f),cupRotation);
 						break;
 					case '4':
-						Instantiate(cupPrefab1,new Vector3(-1.65f,1.13f,-0f),qr);
+						Instantiate(cupPrefab1,new Vector3(-1.65f,1.13f,-0f),cupRotation);
 						break;
 					case '5':
-						Instantiate(cupPrefab1,new Vector3(-1.65f,1.13f,0.16f),qr);
+						Instantiate(cupPrefab1,new Vector3(-1.65f,1.13f,0.16f),cupRotation);
 						break;
 					case '6':
-						Instantiate(cupPrefab1,new Vector3(-1.79f,1.13f,-0.24f),qr);
+						Instantiate(cupPrefab1,new Vector3(-1.79f,1.13f,-0.24f),cupRotation);
 						break;
 					case '7':
-						Instantiate(cupPrefab1,new Vector3(-1.79f,1.13f,-0.08f),qr);
+						Instantiate(cupPrefab1,new Vector3(-1.79f,1.13f,-0.08f),cupRotation);
 						break;
 					case '8':
-						Instantiate(cupPrefab1,new Vector3(-1.79f,1.13f,0.08f),qr);
+						Instantiate(cupPrefab1,new Vector3(-1.79f,1.13f,0.08f),cupRotation);
 						break;
 					case '9':
-						Instantiate(cupPrefab1,new Vector3(-1.79f,1.13f,0.24f),qr);
+						Instantiate(cupPrefab1,new Vector3(-1.79f,1.13f,0.24f),cupRotation);
 						break;
 				}
 			}
@@ -2400,25 +2399,25 @@ public class LevelManager : MonoBehaviour
 				switch(c)
 				{
 					case '0':
-						Instantiate(cupPrefab2,new Vector3(1.51f,1.13f,-0f),qr);
+						Instantiate(cupPrefab2,new Vector3(1.51f,1.13f,-0f),cupRotation);
 						break;
 					case '1':
-						Instantiate(cupPrefab2,new Vector3(1.65f,1.13f,0.08f),qr);
+						Instantiate(cupPrefab2,new Vector3(1.65f,1.13f,0.08f),cupRotation);
 						break;
 					case '2':
-						Instantiate(cupPrefab2,new Vector3(1.65f,1.13f,-0.08f),qr);
+						Instantiate(cupPrefab2,new Vector3(1.65f,1.13f,-0.08f),cupRotation);
 						break;
 					case '3':
-						Instantiate(cupPrefab2,new Vector3(1.79f,1.13f,0.16f),qr);
+						Instantiate(cupPrefab2,new Vector3(1.79f,1.13f,0.16f),cupRotation);
 						break;
 					case '4':
-						Instantiate(cupPrefab2,new Vector3(1.79f,1.13f,0f),qr);
+						Instantiate(cupPrefab2,new Vector3(1.79f,1.13f,0f),cupRotation);
 						break;
 					case '5':
-						Instantiate(cupPrefab2,new Vector3(1.79f,1.13f,-0.16f),qr);
+						Instantiate(cupPrefab2,new Vector3(1.79f,1.13f,-0.16f),cupRotation);
 						break;
 					default:
-						Instantiate(cupPrefab2,new Vector3(1.51f,1.13f,0f),qr);
+						Instantiate(cupPrefab2,new Vector3(1.51f,1.13f,0f),cupRotation);
 						break;
 				}
 			}
@@ -2430,34 +2429,34 @@ public class LevelManager : MonoBehaviour
 				switch(c)
 				{
 					case '0':
-						Instantiate(cupPrefab2,new Vector3(1.37f,1.13f,-0f),qr);
+						Instantiate(cupPrefab2,new Vector3(1.37f,1.13f,-0f),cupRotation);
 						break;
 					case '1':
-						Instantiate(cupPrefab2,new Vector3(1.51f,1.13f,0.08f),qr);
+						Instantiate(cupPrefab2,new Vector3(1.51f,1.13f,0.08f),cupRotation);
 						break;
 					case '2':
-						Instantiate(cupPrefab2,new Vector3(1.51f,1.13f,-0.08f),qr);
+						Instantiate(cupPrefab2,new Vector3(1.51f,1.13f,-0.08f),cupRotation);
 						break;
 					case '3':
-						Instantiate(cupPrefab2,new Vector3(1.65f,1.13f,0.16f),qr);
+						Instantiate(cupPrefab2,new Vector3(1.65f,1.13f,0.16f),cupRotation);
 						break;
 					case '4':
-						Instantiate(cupPrefab2,new Vector3(1.65f,1.13f,0f),qr);
+						Instantiate(cupPrefab2,new Vector3(1.65f,1.13f,0f),cupRotation);
 						break;
 					case '5':
-						Instantiate(cupPrefab2,new Vector3(1.65f,1.13f,-0.16f),qr);
+						Instantiate(cupPrefab2,new Vector3(1.65f,1.13f,-0.16f),cupRotation);
 						break;
 					case '6':
-						Instantiate(cupPrefab2,new Vector3(1.79f,1.13f,0.24f),qr);
+						Instantiate(cupPrefab2,new Vector3(1.79f,1.13f,0.24f),cupRotation);
 						break;
 					case '7':
-						Instantiate(cupPrefab2,new Vector3(1.79f,1.13f,0.08f),qr);
+						Instantiate(cupPrefab2,new Vector3(1.79f,1.13f,0.08f),cupRotation);
 						break;
 					case '8':
-						Instantiate(cupPrefab2,new Vector3(1.79f,1.13f,-0.08f),qr);
+						Instantiate(cupPrefab2,new Vector3(1.79f,1.13f,-0.08f),cupRotation);
 						break;
 					case '9':
-						Instantiate(cupPrefab2,new Vector3(1.79f,1.13f,-0.24f),qr);
+						Instantiate(cupPrefab2,new Vector3(1.79f,1.13f,-0.24f),cupRotation);
 						break;
 				}
 			}
