@@ -317,13 +317,13 @@ public class TournamentManager : MonoBehaviour {
 		// starting at 0 cups.
 		teams.Add(-1);
 		cupsMade.Add(0);
-		int temp = 0;
+		int team = 0;
 		// A duplicate draw is retried via i--, so teamNames needs at least 10 names or this loop
 		// never ends.
 		for(int i =  0; i < 10; i++){
-			temp = Random.Range(0,teamNames.Count);
-			if(!teams.Contains(temp)){
-				teams.Add(temp);
+			team = Random.Range(0,teamNames.Count);
+			if(!teams.Contains(team)){
+				teams.Add(team);
 				cupsMade.Add(0);
 			} else i--;
 		}
